@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// An empty component with no behaviour of its own.
+/// </summary>
+public class AnimationSnap : MonoBehaviour
+{
+}

@@ -1,0 +1,26 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// videoAvailable is always false and ShowVideoAd does nothing.
+/// </summary>
+public class GRVungleAndroid
+{
+	public static Action<bool> onVideoPlayed;
+
+	public static bool videoAvailable
+	{
+		get
+		{
+			return false;
+		}
+	}
+
+	public static void Initialize()
+	{
+	}
+
+	public static void ShowVideoAd()
+	{
+	}
+}

@@ -1,0 +1,82 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public struct SpawnSegment
+{
+    public Vector3 start;
+    public Vector3 end;
+
+    public SpawnSegment(Vector3 s, Vector3 e)
+    {
+        this.start = s;
+        this.end = e;
+    }
+}
+
+/// <summary>
+/// Places goal items on walkable path segments, at most one per path point.
+/// </summary>
+public class LevelGoalPuppySettings : LevelGoalSettings
+{
+    public override void SpawnItems(LevelManager m, LevelGoal g)
+    {
+        List<SpawnSegment> validPositions = new List<SpawnSegment>(m.pathPoints.Length * 4);
+
+        //select a random position in each path point
+        for (int i = 0; i < m.pathPoints.Length; ++i)
+        {
+            List<SpawnSegment> points = new List<SpawnSegment>(m.pathPoints[i].movePoints.Length);
+            for (int j = 0; j < m.pathPoints[i].movePoints.Length; ++j)
+            {
+                if (m.pathPoints[i].movePoints[j].type != LevelPath.MovePointType.NORMAL)
+                    continue;
+
+                Vector3 start = m.pathPoints[i].movePoints[j].position;
+                // Reads the next move point, so a NORMAL point is expected never to be the last.
+                Vector3 end = m.pathPoints[i].movePoints[j + 1].position;
+
+                //don't add anywhere with too little horizontal space
+                if (end.x - start.x < 8f)
+                    continue;
+
+                //add the segment
+                points.Add(new SpawnSegment(start + new Vector3(4f, 0f, 0f), end - new Vector3(4f, 0f, 0f)));
+            }
+
+            if (points.Count == 0)
+                continue;
+
+            validPositions.Add(points[Random.Range(0, points.Count)]);
+        }
+
+        //randomly select spawn points to fill the spawn array
+        int remaining = g.spawnCount;
+        for (int i = 0; i < validPositions.Count; ++i)
+        {
+            if (remaining <= 0)
+                break;
+
+            // Selection sampling: when the remaining count equals the number of steps left, r is
+            // always 0 and every leftover segment is used. If spawnCount exceeds the segment
+            // count, fewer items spawn.
+            int stepsLeft = (validPositions.Count - i);
+            int r = Random.Range(0, stepsLeft - remaining + 1);
+            if (r != 0)
+                continue;
+
+            //assign the position in the spawn positions array
+            SpawnItem(m, validPositions[i]);
+            remaining -= 1;
+        }
+    }
+
+    protected void SpawnItem(LevelManager m, SpawnSegment segment)
+    {
+        // Random point along the segment, lowered by one unit.
+        Vector3 p = Vector3.Lerp(segment.start, segment.end, Random.Range(0f, 1f)) - new Vector3(0f, 1f, 0f);
+        LevelGoalItem instance = Instantiate(item, p, Quaternion.identity) as LevelGoalItem;
+        instance.name = item.name;
+
+        instance.Spawn(m);
+    }
+}

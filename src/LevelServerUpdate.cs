@@ -1,0 +1,32 @@
+using System;
+using System.Collections;
+using UnityEngine;
+
+public class LevelServerUpdate
+{
+	public const string serverURL = "https://s3.amazonaws.com/levels.example/level_data.bytes";
+	
+	public static void LoadFile(Action<byte[]> success, Action fail)
+	{
+		CoroutineHelper.ExecuteCoroutine(DoLoadFile(success, fail));
+	}
+	
+	protected static IEnumerator DoLoadFile(Action<byte[]> success, Action fail)
+	{
+		WWW server = new WWW(serverURL);
+		yield return server;
+		
+		if(!String.IsNullOrEmpty(server.error))
+		{
+			Debug.LogWarning("Failed to download level file: " + server.error);
+			
+			if(fail != null)
+				fail();
+			
+			yield break;
+		}
+		
+		if(success != null)
+			success(server.bytes);
+	}
+}

@@ -1,0 +1,4 @@
+public enum PathOrientation
+{
+    DISTANCE, X, Y
+}

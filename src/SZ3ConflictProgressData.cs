@@ -1,0 +1,88 @@
+using UnityEngine;
+using System;
+using System.Collections.Generic;
+using Amazon.CognitoSync.SyncManager;
+
+public class SZ3ConflictProgressData : SZ3ProgressData
+{
+	protected UnsavedFile _file;
+	
+	protected List<SyncConflict> _conflicts;
+	
+	public SZ3ConflictProgressData(Dictionary<string, string> d, List<SyncConflict> cons)
+	{
+		_conflicts = cons;
+		
+		Dictionary<string, string> d2 = new Dictionary<string, string>(d);
+		for(int i = 0; i < _conflicts.Count; i++)
+		{
+			d2[_conflicts[i].Key] = _conflicts[i].RemoteRecord.Value;
+		}
+		
+		_file = new UnsavedFile(d2);
+		InitializeValues(_file);
+	}
+	
+	public override void CopyFrom(SZ3ProgressData data)
+	{
+		base.CopyFrom(data);
+		SaveValues(_file);
+	}
+	
+	//Returns if two conflicting save files can be merged
+	public bool Merge(SZ3ProgressData data)
+	{		
+		bool betterThis = false; //gives priority to this one
+		bool betterData = false; //gives priority to data one
+		
+		betterThis |= (data.currentLevel > currentLevel);		
+		betterData |= (data.currentLevel < currentLevel);		
+			
+		betterThis |= (data.gold.amount > gold.amount);		
+		betterData |= (data.gold.amount < gold.amount);		
+		
+		Debug.Log(data.currentLevel);
+		Debug.Log(currentLevel);
+		
+		Debug.Log(betterThis);
+		Debug.Log(betterData);
+		
+		//if there is a split we can't merge them
+		if(betterThis && betterData)
+			return false;
+		
+		//attempts are only synced if the currentLevel is the same
+		if(data.currentLevel > currentLevel)
+		{
+			attempts = data.attempts;
+			foo95Attempts = data.foo95Attempts;
+		}
+		else if(data.currentLevel == currentLevel)
+		{
+			attempts = Mathf.Max(data.attempts, attempts);
+			foo95Attempts = Mathf.Max(data.foo95Attempts, foo95Attempts);
+		}
+		
+		if(betterThis)
+		{
+			currentLevel = data.currentLevel;
+			gold.CopyFrom(data.gold);
+		}
+		
+		SaveValues(_file);
+		
+		return true;
+	}
+
+	public List<Record> Resolve()
+	{
+		List<Record> records = new List<Record>(_conflicts.Count);
+		
+		for(int i = 0; i < _conflicts.Count; i++)
+		{
+			records.Add(_conflicts[i].ResolveWithValue(_file.GetString(_conflicts[i].Key, null)));
+		}
+		
+		return records;
+	}
+}

@@ -1,0 +1,49 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class UIEnergyDisplay : MonoBehaviour 
+{
+	public UIDateTime rechargeTime;
+	public Text energyDisplay;
+	public bool showMaxEnergy;
+
+	protected EnergySystem _energySystem;
+	protected int _previousEnergy;
+	
+	public void Initialize(EnergySystem e)
+	{
+		_energySystem = e;
+		// -1 forces the first Update to draw.
+		_previousEnergy = -1;
+	}
+
+	void Update()
+	{
+		if(_energySystem == null)
+		{
+			return;
+		}
+		// The timer ticks every frame, but "Full" is set only when the energy count changes.
+		if(!_energySystem.energyFull)
+		{
+			rechargeTime.UpdateTime(_energySystem.rechargeTimer);
+		}
+		if(_previousEnergy == _energySystem.energy)
+		{
+			return;
+		}
+		_previousEnergy = _energySystem.energy;
+		if(_energySystem.energyFull)
+		{
+			rechargeTime.SetText("Full");
+		}
+		if(showMaxEnergy)
+		{
+			energyDisplay.text = _energySystem.energy + "/" + _energySystem.maxEnergy;
+		}
+		else
+		{
+			energyDisplay.text = _energySystem.energy.ToString();
+		}
+	}
+}

@@ -1,0 +1,52 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+using System.Collections;
+
+public class UIGoalSummary: TweenVisibleContainer
+{
+    public UIZombieGoal[] goalImages;
+
+    public Image playerImage;
+    public Text playerName;
+
+    public SoundCollection sounds;
+
+    public float showDuration = 2.0f;
+
+    protected Action _onFinish;
+
+    public override void Show(Action callback, float additionalDelay)
+    {
+        sounds.PlaySound("intro_begin");
+
+        base.Show(callback, additionalDelay);
+    }
+
+    /// <summary>
+    /// A finished show tween starts the timed auto-hide; a finished hide deactivates the object.
+    /// </summary>
+    protected override void OnTweenFinished()
+    {
+        base.OnTweenFinished();
+
+        if(_visible)
+        {
+            StartCoroutine(DelayedHide());
+        }
+        else
+        {
+            _onFinish = null;
+
+            gameObject.SetActive(false);
+        }
+    }
+
+    protected IEnumerator DelayedHide()
+    {
+        // _onFinish is never assigned here, so the hide is given a null callback.
+        yield return new WaitForSeconds(showDuration);
+
+        Hide(_onFinish);
+    }
+}

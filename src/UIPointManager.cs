@@ -1,0 +1,206 @@
+using UnityEngine;
+using UnityEngine.UI;
+using System.Collections.Generic;
+
+	/// <summary>
+	/// Spawns pooled point pop-ups over zombies and goal items and hands them to goal displays to
+	/// collect.
+	/// </summary>
+	public class UIPointManager : MonoBehaviour
+	{
+        public UIPointDisplay pointDisplay;
+        public UIPointDisplay bonusDisplay;
+        public SoundCollection pointSounds;
+
+        /// <summary>
+        /// Pop-ups still on screen from both pools.
+        /// </summary>
+        public int activePoints { get { return pointDisplay.recycler.activeObjectCount + bonusDisplay.recycler.activeObjectCount; } }
+		
+		protected Camera _mainCamera;
+        protected Rect _bounds;
+
+        protected Dictionary<string, ZombieGoal> _points;
+		protected Dictionary<string, LevelGoal> _levelGoals;
+		protected GRList<Zombie> _targetedZombies;
+
+        protected Transform _transform;
+
+		void Awake()
+		{
+			_transform = transform;
+			// Fifteen pooled displays each for normal and bonus points.
+			pointDisplay.CreateRecycler (15);
+            bonusDisplay.CreateRecycler(15);
+			pointSounds.LoadToManager ();
+
+			_targetedZombies = new GRList<Zombie> (30);
+		}
+
+        void Start()
+        {
+            // Read in Start so the layout has set the rect before it is used.
+            _bounds = (_transform as RectTransform).rect;
+        }
+
+        void OnDestroy()
+        {
+			pointDisplay.DestroyRecycler ();
+            bonusDisplay.DestroyRecycler();
+			pointSounds.UnloadFromManager ();
+		}
+
+        /// <summary>
+        /// Goals are keyed by object name; two goals with the same name make Dictionary.Add throw.
+        /// </summary>
+        public void Initialize(ZombieGoal[] goals, LevelGoal[] levelGoals, Camera main)
+        {
+            _points = new Dictionary<string, ZombieGoal>(goals.Length);
+			_levelGoals = new Dictionary<string, LevelGoal> (levelGoals.Length);
+
+            _mainCamera = main;
+
+            for(int i = 0; i < goals.Length; i++)
+            {
+                _points.Add(goals[i].settings.zombie.name, goals[i]);
+            }
+
+			for(int i = 0; i < levelGoals.Length; i++)
+			{
+				_levelGoals.Add (levelGoals[i].settings.item.name, levelGoals[i]);
+			}
+        }
+
+        /// <summary>
+        /// Zombies without a goal, or already targeted, are ignored, so each is listed once.
+        /// </summary>
+        public void TargetZombie(Zombie z)
+        {
+            if(!_points.ContainsKey(z.name) || z.targeted)
+            {
+                return;
+            }
+
+            z.targeted = true;
+            _targetedZombies.Add(z);
+        }
+
+        /// <summary>
+        /// Clears the targeted flag as well, so the zombies can be targeted again.
+        /// </summary>
+        public void ClearTargetedZombies()
+        {
+			if (_targetedZombies.Count == 0) 
+			{
+				return;
+			}
+
+            for(int i = 0; i < _targetedZombies.Count; i++)
+            {
+                _targetedZombies[i].targeted = false;
+            }
+
+            _targetedZombies.Clear();
+        }
+
+        /// <summary>
+        /// Zombies destroyed or disabled since targeting are skipped but stay in the list until
+        /// cleared.
+        /// </summary>
+        public void UpdateTargetedZombies()
+        {
+            for (int i = 0; i < _targetedZombies.Count; i++)
+            {
+                Zombie z = _targetedZombies[i];
+
+                if(z == null || !z.gameObject.activeSelf)
+                {
+                    continue;
+                }
+
+                // Only zombies whose name had a goal are ever added, so this lookup finds one.
+                var point = _points[z.name];
+                point.HighlightZombie();
+
+                if (z.pointDisplay != null)
+                {
+                    // Counts the zombie's own points plus those already highlighted.
+                    z.pointDisplay.SetPoints(point.points + point.highlightedPoints, z.multiplier);
+                }
+                else
+                {
+                    // Viewport coordinates are mapped into this rect so the pop-up appears over
+                    // the zombie.
+                    Vector2 scrVPPos = GRUtils.TransformNormalizedRectCoordinates(_mainCamera.WorldToViewportPoint(z.GetPointsPosition()), _bounds);
+
+                    z.pointDisplay = pointDisplay.GetNext(_transform, scrVPPos, Quaternion.identity) as UIPointDisplay;
+                    z.pointDisplay.Show(point.points, z.multiplier, point.settings.color);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Reuses the zombie's hover pop-up if it has one; otherwise spawns a new one at the
+        /// zombie.
+        /// </summary>
+        public void KillZombie(Zombie z, int bonus, Vector3 bonusPosition)
+        {
+            if(!_points.ContainsKey(z.name))
+            {
+                return;
+            }
+
+            var point = _points[z.name];
+            point.KillZombie();
+
+            if(z.pointDisplay != null)
+            {
+                point.display.CollectPoints(z.pointDisplay, point.points, z.multiplier);
+            }
+            else
+            {
+                Vector2 scrVPPos = GRUtils.TransformNormalizedRectCoordinates(_mainCamera.WorldToViewportPoint(z.GetPointsPosition()), _bounds);
+
+                UIPointDisplay d = pointDisplay.GetNext(_transform, scrVPPos, Quaternion.identity) as UIPointDisplay;
+                point.display.CollectPoints(d, point.points, z.multiplier, point.settings.color);
+            }
+
+            // Bonus points use their own pool, a multiplier of 1, and the goal's colour.
+            if(bonus > 0)
+            {
+                Vector2 scrVPPos = GRUtils.TransformNormalizedRectCoordinates(_mainCamera.WorldToViewportPoint(bonusPosition), _bounds);
+
+                UIPointDisplay d = bonusDisplay.GetNext(_transform, scrVPPos, Quaternion.identity) as UIPointDisplay;
+                point.display.CollectPoints(d, bonus, 1, point.settings.color);
+            }
+		}
+
+		/// <summary>
+		/// Items with no matching goal are ignored.
+		/// </summary>
+		public void CollectGoalItem(LevelGoalItem i, int points)
+		{
+			if(!_levelGoals.ContainsKey(i.name))
+			{
+				return;
+			}
+
+			LevelGoal g = _levelGoals [i.name];
+
+			Vector2 scrVPPos = GRUtils.TransformNormalizedRectCoordinates(_mainCamera.WorldToViewportPoint(i.transform.position), _bounds);
+
+			AddPoints (g, points, scrVPPos);
+		}
+
+        public void AddPoints(ZombieGoal g, int points, Vector3 pos)
+        {
+			UIPointDisplay d = pointDisplay.GetNext(transform, pos, Quaternion.identity) as UIPointDisplay;
+			g.display.CollectPoints(d, points, 1, g.settings.color);
+        }
+
+		public void AddPoints(LevelGoal i, int points, Vector3 pos)
+		{
+			UIPointDisplay d = pointDisplay.GetNext(transform, pos, Quaternion.identity) as UIPointDisplay;
+			i.display.CollectPoints(d, points, 1, i.settings.color);
+		}
+	}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds references to three follow-up prompts.
+/// </summary>
+public class UIRatingPopup : MonoBehaviour
+{
+    public TweenVisibleBase bribePrompt;
+    public TweenVisibleBase emailPrompt;
+    public TweenVisibleBase reviewPrompt;
+}

@@ -1,0 +1,33 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class UISoundButton : MonoBehaviour
+{
+    public const string soundKey = "sound";
+
+    public Text buttonText;
+
+    void Start()
+    {
+        // Sound defaults to on when never saved.
+        bool sound = PlayerPrefs.GetInt(soundKey, 1) == 1;
+
+        SetSound(sound);
+    }
+
+    public void Click()
+    {
+        bool sound = PlayerPrefs.GetInt(soundKey, 1) == 1;
+        sound = !sound;
+        PlayerPrefs.SetInt(soundKey, sound ? 1 : 0);
+
+        SetSound(sound);
+    }
+
+    protected void SetSound(bool s)
+    {
+        buttonText.text = s ? "Sound : On" : "Sound : Off";
+        // Mutes through the global listener volume.
+        AudioListener.volume = s ? 1 : 0;
+    }
+}
