@@ -20,9 +20,9 @@ public class BulletPhysicsSpawnNode : BulletNode
 
   protected override void OnActivated (Bullet b, Vector3 force, RaycastHit h)
   {
-    // NewShot fires along the surface normal; any other setting reflects the incoming direction
+    // SURFACE_NORMAL fires along the surface normal; any other setting reflects the incoming direction
     // off the surface.
-    Vector3 dir = (directionSetting == BulletSpawnDirectionSetting.NewShot) ?
+    Vector3 dir = (directionSetting == BulletSpawnDirectionSetting.SURFACE_NORMAL) ?
       h.normal : Vector3.Reflect(force.normalized, h.normal);
 
     SpawnBullets(b, h.point, dir);

@@ -21,7 +21,7 @@ public class BulletSpawnNode : BulletNode
 
   protected override void OnActivated (Bullet b, Vector3 force, RaycastHit h)
   {
-    Vector3 dir = (directionSetting == BulletSpawnDirectionSetting.NewShot) ?
+    Vector3 dir = (directionSetting == BulletSpawnDirectionSetting.SURFACE_NORMAL) ?
       h.normal : Vector3.Reflect(force.normalized, h.normal);
 
     SpawnBullets(b, h.point, dir);

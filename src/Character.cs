@@ -215,7 +215,7 @@ public class Character : MonoBehaviour
         
         // A touch that began too close to the character clears _touched, and the rest of that
         // touch is ignored until the next BEGAN.
-        if(InputManager.inputs[0].inputPhase == InputPhase.ENDED || !_touched)
+        if(InputManager.inputs[0].inputPhase == InputPhase.NONE || !_touched)
         {
             return;
         }
@@ -418,7 +418,7 @@ public class Character : MonoBehaviour
     {
         string soundName = null;
 
-        if(mover.currentPointType == PlayerPointType.EARTH)
+        if(mover.currentPointType == PlayerPointType.WALK)
         {
             if(_soundToggle)
             {

@@ -448,7 +448,7 @@ public class SZ3Facebook
 			Debug.Log("Accept request failed: " + result.Error);
 			return;
 		}
-		if (request.requestType == SZ3RequestType.GIVE_LIFE)
+		if (request.requestType == SZ3RequestType.LIFE_GIFT)
 		{
 			_TEMP_Progress.energy.Give();
 		}

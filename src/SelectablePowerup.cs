@@ -57,7 +57,7 @@ public class SelectablePowerupDouble : SelectablePowerup
         if (InputManager.inputs[0].inputPhase == InputPhase.BEGAN)
             this._touched = true;
 
-        if (InputManager.inputs[0].inputPhase == InputPhase.IDLE || !this._touched)
+        if (InputManager.inputs[0].inputPhase == InputPhase.NONE || !this._touched)
             return;
 
         Ray r = InputManager.inputs[0].cameraRay;
@@ -121,7 +121,7 @@ public class SelectablePowerupReplace : SelectablePowerup
         if (InputManager.inputs[0].inputPhase == InputPhase.BEGAN)
             this._touched = true;
 
-        if (InputManager.inputs[0].inputPhase == InputPhase.IDLE || !this._touched)
+        if (InputManager.inputs[0].inputPhase == InputPhase.NONE || !this._touched)
             return;
 
         Ray r = InputManager.inputs[0].cameraRay;
@@ -195,7 +195,7 @@ public class SelectablePowerupExplosive : SelectablePowerup
         if (InputManager.inputs[0].inputPhase == InputPhase.BEGAN)
             this._touched = true;
 
-        if (InputManager.inputs[0].inputPhase == InputPhase.IDLE || !this._touched)
+        if (InputManager.inputs[0].inputPhase == InputPhase.NONE || !this._touched)
             return;
 
         Ray r = InputManager.inputs[0].cameraRay;

@@ -24,7 +24,7 @@ public class Weight
             case WeightType.GOALS:
                 return this.curve.Evaluate(goals);
                 
-            case WeightType.LEVEL_PROGRESS:
+            case WeightType.PROGRESS:
                 return this.curve.Evaluate(progress);
                 
         }

@@ -1,5 +1,5 @@
 using UnityEngine;
-using GoKitLite;
+using static GoKitLite;
 using GoKitLiteEasing;
 
 public class UIButton : MonoBehaviour

@@ -33,17 +33,17 @@ public class UIDateTime : MonoBehaviour
 		}
 		// Higher precision adds larger units in front, e.g. minute precision gives "05:09".
 		int precInt = (int)precision;
-		if(precInt >= (int)UIDateTimePrecision.DAY)
+		if(precInt >= (int)UIDateTimePrecision.DAYS)
 		{
 			AddTime(dt.Day);
 			_builder.Append(':');
 		}
-		if(precInt >= (int)UIDateTimePrecision.HOUR)
+		if(precInt >= (int)UIDateTimePrecision.HOURS)
 		{
 			AddTime(dt.Hour);
 			_builder.Append(':');
 		}
-		if(precInt >= (int)UIDateTimePrecision.MINUTE)
+		if(precInt >= (int)UIDateTimePrecision.MINUTES)
 		{
 			AddTime(dt.Minute);
 			_builder.Append(':');
@@ -66,17 +66,17 @@ public class UIDateTime : MonoBehaviour
 			_builder.Append(_prefix);
 		}
 		int precInt = (int)precision;
-		if(precInt >= (int)UIDateTimePrecision.DAY)
+		if(precInt >= (int)UIDateTimePrecision.DAYS)
 		{
 			AddTime(ts.Days);
 			_builder.Append(':');
 		}
-		if(precInt >= (int)UIDateTimePrecision.HOUR)
+		if(precInt >= (int)UIDateTimePrecision.HOURS)
 		{
 			AddTime(ts.Hours);
 			_builder.Append(':');
 		}
-		if(precInt >= (int)UIDateTimePrecision.MINUTE)
+		if(precInt >= (int)UIDateTimePrecision.MINUTES)
 		{
 			AddTime(ts.Minutes);
 			_builder.Append(':');

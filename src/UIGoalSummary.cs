@@ -16,6 +16,28 @@ public class UIGoalSummary: TweenVisibleContainer
 
     protected Action _onFinish;
 
+    // Fills the goal images and the player's portrait and name, then shows the summary; onFinish
+    // runs once the timed auto-hide has finished.
+    public void IntroduceLevel(IGoal[] goals, Character character, int levelIndex, Action onFinish)
+    {
+        for(int i = 0; i < goalImages.Length; i++)
+        {
+            goalImages[i].gameObject.SetActive(i < goals.Length);
+
+            if(i < goals.Length)
+            {
+                goalImages[i].SetGoal(goals[i], true);
+            }
+        }
+
+        playerImage.sprite = character.sprite;
+        playerName.text = character.displayName;
+
+        _onFinish = onFinish;
+
+        Show();
+    }
+
     public override void Show(Action callback, float additionalDelay)
     {
         sounds.PlaySound("intro_begin");

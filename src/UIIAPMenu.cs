@@ -29,7 +29,7 @@ public class UIIAPMenu : TweenVisible
         SZ3IAP.onRefresh -= Refresh;
     }
 
-    public void Show(int amount, Action onClose, bool dimBackground)
+    public void Show(int amount, Action onClose, bool dimBackground = false)
     {
         _onClose = onClose;
         _dimBackground = dimBackground;

@@ -237,6 +237,19 @@ public class _TEMP_Hud : MonoBehaviour
 		});
 	}
 
+	// With every goal complete the goal row is hidden; its hidden images send points straight to
+	// the star display. RevertGoals brings the row back when a rewind undoes the completion.
+	public void CompleteGoals()
+	{
+		goals.Hide();
+	}
+
+	public void RevertGoals()
+	{
+		goals.Show();
+		goals.Refresh();
+	}
+
 	/// <summary>
 	/// Closing the popup restores the HUD and removes the dim. The shot counter hidden by the
 	/// tutorial is shown again before the manager rewinds.

@@ -1,0 +1,4 @@
+namespace Delegates
+{
+	public delegate void Callback();
+}

@@ -1,0 +1,4 @@
+public static class GridPointValue
+{
+	public const GridSpaceOrientation EMPTY = GridSpaceOrientation.None;
+}

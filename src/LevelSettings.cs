@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class LevelSettings : ScriptableObject
+{
+	public WeaponSettings[] weapons;
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public struct SoundReference
+{
+	public AudioSource source { get; private set; }
+
+	public SoundReference(AudioSource source)
+	{
+		this.source = source;
+	}
+}

@@ -1,0 +1,12 @@
+// Stand-in for the Facebook SDK's FBResult: the text or the error a call answers with.
+public class FBResult
+{
+	public FBResult(string text, string error)
+	{
+		Text = text;
+		Error = error;
+	}
+
+	public string Text { get; private set; }
+	public string Error { get; private set; }
+}

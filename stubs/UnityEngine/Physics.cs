@@ -1,0 +1,204 @@
+// Stand-in for the Unity engine's physics: colliders, queries against their world bounds, Rigidbody (no simulation), LayerMask, Collision.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
+	[Flags] public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126 }
+
+
+	public class Collider : Component
+	{
+		bool _enabled = true;
+		public bool enabled { get => _enabled; set => _enabled = value; }
+		public bool isTrigger;
+		internal override bool _on => _enabled;
+		public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
+		protected virtual Bounds Local() => new Bounds(Vector3.zero, Vector3.zero);
+		public Bounds bounds
+		{
+			get
+			{
+				Bounds l = Local();
+				Matrix4x4 m = transform.localToWorldMatrix;
+				Vector3 c = l.center, e = l.extents;
+				Bounds b = new Bounds(m.MultiplyPoint3x4(c), Vector3.zero);
+				for (int i = 0; i < 8; i++) b.Encapsulate(m.MultiplyPoint3x4(c + Vector3.Scale(e, new Vector3((i & 1) == 0 ? -1 : 1, (i & 2) == 0 ? -1 : 1, (i & 4) == 0 ? -1 : 1))));
+				return b;
+			}
+		}
+		public Vector3 ClosestPointOnBounds(Vector3 p) => bounds.ClosestPoint(p);
+		internal virtual bool Hit(Vector3 origin, Vector3 dir, out float dist, out Vector3 normal)
+		{
+			Bounds b = bounds;
+			if (b.Contains(origin)) { dist = 0; normal = Vector3.zero; return false; }
+			return b.Intersect(origin, dir, out dist, out normal);
+		}
+		internal virtual float SqrDistance(Vector3 p) => bounds.SqrDistance(p);
+		public bool Raycast(Ray ray, out RaycastHit hit, float maxDistance)
+		{
+			hit = new RaycastHit();
+			if (!Hit(ray.origin, ray.direction, out float d, out Vector3 n) || d > maxDistance) return false;
+			hit = new RaycastHit { point = ray.GetPoint(d), normal = n, distance = d, collider = this };
+			return true;
+		}
+	}
+
+	public class BoxCollider : Collider
+	{
+		public Vector3 center, size = Vector3.one;
+		protected override Bounds Local() => new Bounds(center, size);
+	}
+
+	public class SphereCollider : Collider
+	{
+		public Vector3 center;
+		public float radius = 0.5f;
+		protected override Bounds Local() => new Bounds(center, Vector3.one * radius * 2f);
+		Vector3 worldCenter => transform.TransformPoint(center);
+		float worldRadius { get { Vector3 s = transform.lossyScale; return radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z)); } }
+		internal override bool Hit(Vector3 origin, Vector3 dir, out float dist, out Vector3 normal)
+		{
+			Vector3 c = worldCenter, o = origin - c;
+			float r = worldRadius, b = Vector3.Dot(o, dir), q = o.sqrMagnitude - r * r, disc = b * b - q;
+			dist = 0; normal = Vector3.zero;
+			if (q <= 0f || disc < 0f || b > 0f) return false;
+			dist = -b - Mathf.Sqrt(disc);
+			normal = (origin + dir * dist - c).normalized;
+			return true;
+		}
+		internal override float SqrDistance(Vector3 p) { float d = Mathf.Max(0f, Vector3.Distance(p, worldCenter) - worldRadius); return d * d; }
+	}
+
+	public class CapsuleCollider : Collider
+	{
+		public Vector3 center;
+		public float radius = 0.5f, height = 2f;
+		public int direction = 1;
+		protected override Bounds Local()
+		{
+			Vector3 s = Vector3.one * radius * 2f;
+			s[direction] = Mathf.Max(height, radius * 2f);
+			return new Bounds(center, s);
+		}
+	}
+
+	public struct RaycastHit
+	{
+		public Vector3 point, normal;
+		public float distance;
+		public Collider collider;
+		public Transform transform => collider != null ? collider.transform : null;
+		public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
+	}
+
+	public struct LayerMask
+	{
+		static readonly string[] _names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
+		int _mask;
+		public int value { get => _mask; set => _mask = value; }
+		public static implicit operator int(LayerMask m) => m._mask;
+		public static implicit operator LayerMask(int i) => new LayerMask { _mask = i };
+		public static int NameToLayer(string name)
+		{
+			int i = Array.IndexOf(_names, name);
+			if (i >= 0 && name.Length > 0) return i;
+			return name.StartsWith("Layer") && int.TryParse(name.Substring(5), out i) && i >= 0 && i < 32 ? i : -1;
+		}
+		public static string LayerToName(int layer) => layer >= 0 && layer < _names.Length ? _names[layer] : layer >= 0 && layer < 32 ? "Layer" + layer : "";
+		public static int GetMask(params string[] names) { int m = 0; foreach (string n in names) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; } return m; }
+	}
+
+	public static class Physics
+	{
+		public const int DefaultRaycastLayers = ~4, AllLayers = ~0, IgnoreRaycastLayer = 4;
+		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+		public static bool queriesHitTriggers = true;
+
+		static IEnumerable<Collider> Colliders(int mask)
+		{
+			foreach (Component c in Engine._components)
+				if (c is Collider k && !k._destroyed && k.enabled && k.gameObject.activeInHierarchy && (mask & (1 << k.gameObject.layer)) != 0) yield return k;
+		}
+		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
+		{
+			List<RaycastHit> l = new List<RaycastHit>();
+			Ray r = new Ray(origin, direction);
+			foreach (Collider c in Colliders(layerMask))
+				if (c.Raycast(r, out RaycastHit h, maxDistance)) l.Add(h);
+			l.Sort((a, b) => a.distance.CompareTo(b.distance));
+			return l.ToArray();
+		}
+		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) => RaycastAll(ray.origin, ray.direction, maxDistance, layerMask);
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
+		{
+			RaycastHit[] a = RaycastAll(origin, direction, maxDistance, layerMask);
+			hit = a.Length > 0 ? a[0] : new RaycastHit();
+			return a.Length > 0;
+		}
+		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) => Raycast(origin, direction, out RaycastHit h, maxDistance, layerMask);
+		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) => Raycast(ray.origin, ray.direction, out hit, maxDistance, layerMask);
+		public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) => Raycast(ray.origin, ray.direction, out RaycastHit h, maxDistance, layerMask);
+		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers)
+		{
+			List<Collider> l = new List<Collider>();
+			foreach (Collider c in Colliders(layerMask)) if (c.SqrDistance(position) <= radius * radius) l.Add(c);
+			return l.ToArray();
+		}
+		public static bool CheckSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers) => OverlapSphere(position, radius, layerMask).Length > 0;
+	}
+
+	public class Rigidbody : Component
+	{
+		public Vector3 velocity, angularVelocity, centerOfMass;
+		public bool isKinematic, detectCollisions = true, useGravity = true, freezeRotation;
+		public float mass = 1f, drag, angularDrag = 0.05f;
+		public RigidbodyConstraints constraints;
+		bool _sleeping;
+		public Vector3 position { get => transform.position; set => transform.position = value; }
+		public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
+		public Vector3 worldCenterOfMass => transform.TransformPoint(centerOfMass);
+		static Vector3 Delta(Vector3 f, ForceMode m, float mass)
+		{
+			switch (m)
+			{
+				case ForceMode.Force: return f / mass * Time.fixedDeltaTime;
+				case ForceMode.Acceleration: return f * Time.fixedDeltaTime;
+				case ForceMode.Impulse: return f / mass;
+				default: return f;
+			}
+		}
+		public void AddForce(Vector3 f) => AddForce(f, ForceMode.Force);
+		public void AddForce(Vector3 f, ForceMode mode) { if (!isKinematic) { velocity += Delta(f, mode, mass); _sleeping = false; } }
+		public void AddTorque(Vector3 t) => AddTorque(t, ForceMode.Force);
+		public void AddTorque(Vector3 t, ForceMode mode) { if (!isKinematic) angularVelocity += Delta(t, mode, mass); }
+		public void AddForceAtPosition(Vector3 f, Vector3 p) => AddForceAtPosition(f, p, ForceMode.Force);
+		public void AddForceAtPosition(Vector3 f, Vector3 p, ForceMode mode)
+		{
+			AddForce(f, mode);
+			AddTorque(Vector3.Cross(p - worldCenterOfMass, f), mode);
+		}
+		public void MovePosition(Vector3 p) => position = p;
+		public void MoveRotation(Quaternion q) => rotation = q;
+		public void WakeUp() => _sleeping = false;
+		public void Sleep() { _sleeping = true; velocity = angularVelocity = Vector3.zero; }
+		public bool IsSleeping() => _sleeping;
+	}
+
+	public struct ContactPoint
+	{
+		public Vector3 point, normal;
+		public Collider thisCollider, otherCollider;
+	}
+
+	public class Collision
+	{
+		public Collider collider;
+		public Vector3 relativeVelocity;
+		public ContactPoint[] contacts = new ContactPoint[0];
+		public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
+		public GameObject gameObject => collider != null ? collider.gameObject : null;
+		public Transform transform => collider != null ? collider.transform : null;
+	}
+}
