@@ -13,31 +13,37 @@ public class CharacterMover : MonoBehaviour
 	public PlayerPointType currentPointType { get; protected set; }
 	public bool moving { get; protected set; }
 
+	// Goes from point to point, the segment after a point taking that point's type (the move point
+	// types run in the same order as PlayerPointType); stepCallback marks each step, rung or landing.
+	// Returns how long the move takes.
 	public float Move(SelectedPlayerPathMovePoint[] points, Action callback, Action stepCallback, bool reverse)
 	{
-		Vector3[] path = new Vector3[points.Length];
-		for (int i = 0; i < path.Length; i++)
+		int n = points.Length;
+		Vector3[] path = new Vector3[n];
+		PlayerPointType[] types = new PlayerPointType[n];
+		for (int i = 0; i < n; i++)
 		{
-			path[i] = points[reverse ? path.Length - 1 - i : i].position;
+			path[i] = points[reverse ? n - 1 - i : i].position;
+			types[i] = (PlayerPointType)(int)points[reverse ? Mathf.Max(n - 2 - i, 0) : i].type;
 		}
 
 		float duration = 0f;
-		for (int i = 1; i < path.Length; i++)
+		for (int i = 1; i < n; i++)
 		{
-			duration += Vector3.Distance(path[i - 1], path[i]) / Speed(TypeOf(path[i - 1], path[i]));
+			duration += Vector3.Distance(path[i - 1], path[i]) / Speed(types[i - 1]);
 		}
 
 		StopAllCoroutines();
-		StartCoroutine(DoMove(path, transform.position - path[0], callback, stepCallback));
+		StartCoroutine(DoMove(path, types, transform.position - path[0], callback, stepCallback));
 		return duration;
 	}
 
-	protected IEnumerator DoMove(Vector3[] path, Vector3 offset, Action callback, Action stepCallback)
+	protected IEnumerator DoMove(Vector3[] path, PlayerPointType[] types, Vector3 offset, Action callback, Action stepCallback)
 	{
 		moving = true;
 		for (int i = 1; i < path.Length; i++)
 		{
-			currentPointType = TypeOf(path[i - 1], path[i]);
+			currentPointType = types[i - 1];
 			float length = Vector3.Distance(path[i - 1], path[i]);
 			float speed = Speed(currentPointType);
 			float step = currentPointType == PlayerPointType.WALK ? stepLength : (currentPointType == PlayerPointType.CLIMB ? rungHeight : length);
@@ -68,15 +74,5 @@ public class CharacterMover : MonoBehaviour
 			return walkSpeed;
 		}
 		return type == PlayerPointType.CLIMB ? climbSpeed : fallSpeed;
-	}
-
-	protected static PlayerPointType TypeOf(Vector3 from, Vector3 to)
-	{
-		Vector3 d = to - from;
-		if (Mathf.Abs(d.y) <= Mathf.Abs(d.x))
-		{
-			return PlayerPointType.WALK;
-		}
-		return d.y > 0f ? PlayerPointType.CLIMB : PlayerPointType.FALL;
 	}
 }

@@ -217,6 +217,7 @@ public class LevelManager : MonoBehaviour
 		hud.Initialize(this, goals, totalShots);
 
 		hud.bonusRoulette.Initialize(this);
+		foreach (UIPowerupInGameManager powerups in FindObjectsOfType<UIPowerupInGameManager>()) powerups.Initialize(this);
 
 		int goalTotal = 0;
 		for (int i = 0; i < goals.Length; i++)

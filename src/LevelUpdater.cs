@@ -54,12 +54,6 @@ public class LevelUpdater
 	
 	public static void UpdateLevelData(Action success, Action fail)
 	{
-		if(success != null)
-		{
-			success();
-			return;
-		}
-		
 		_onDataLoadSuccess = success;
 		_onDataLoadFail = fail;
 		

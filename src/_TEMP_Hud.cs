@@ -61,6 +61,7 @@ public class _TEMP_Hud : MonoBehaviour
 
 		UIPersistentElements.instance.Reset();
 		UIPersistentElements.instance.SetTopBarVisible(false);
+		UIPersistentElements.instance.FinishLoadScene(null);
 	}
 
 	/// <summary>

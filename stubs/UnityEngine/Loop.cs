@@ -43,6 +43,7 @@ namespace UnityEngine
 			_inFrame = true;
 			foreach (Component c in _components.ToArray()) if (c._live && !c._started && !c._destroyed) { c._started = true; Message(c, "Start", null, false); }
 			Phase("FixedUpdate");
+			Physics.SendTriggers();
 			RunCoroutines(2);
 			Phase("Update");
 			RunCoroutines(0);
@@ -106,6 +107,7 @@ namespace UnityEngine
 				_deferred.Clear();
 				foreach (Component c in d) Refresh(c);
 				foreach (Component c in _components.ToArray()) if (c._live) Message(c, "OnLevelWasLoaded", _level, true);
+				FlushDestroys(false);
 			}
 			finally { _defer = 0; _deferred.Clear(); _loading = false; }
 			if (!_inFrame && _pendingLoad != null) { string n = _pendingLoad; _pendingLoad = null; LoadScene(n); }

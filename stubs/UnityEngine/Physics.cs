@@ -121,6 +121,24 @@ namespace UnityEngine
 			foreach (Component c in Engine._components)
 				if (c is Collider k && !k._destroyed && k.enabled && k.gameObject.activeInHierarchy && (mask & (1 << k.gameObject.layer)) != 0) yield return k;
 		}
+		static HashSet<(Collider, Collider)> _touching = new HashSet<(Collider, Collider)>();
+		// Sends OnTriggerEnter to both objects when a collider's bounds start to overlap a trigger's (once per pair).
+		internal static void SendTriggers()
+		{
+			List<Collider> all = new List<Collider>(Colliders(AllLayers));
+			HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
+			for (int i = 0; i < all.Count; i++)
+				for (int j = 0; j < all.Count; j++)
+				{
+					Collider t = all[i], o = all[j];
+					if (!t.isTrigger || (o.isTrigger && j < i) || o.gameObject == t.gameObject || !t.bounds.Intersects(o.bounds)) continue;
+					now.Add((t, o));
+					if (_touching.Contains((t, o))) continue;
+					t.gameObject.SendMessage("OnTriggerEnter", o, SendMessageOptions.DontRequireReceiver);
+					o.gameObject.SendMessage("OnTriggerEnter", t, SendMessageOptions.DontRequireReceiver);
+				}
+			_touching = now;
+		}
 		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
 		{
 			List<RaycastHit> l = new List<RaycastHit>();
