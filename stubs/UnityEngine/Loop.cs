@@ -241,7 +241,7 @@ namespace UnityEngine
 				else if (phase != 0) ready = false;
 				else if (w is WaitForSeconds) ready = next && Time.time >= c._until;
 				else if (w is Coroutine sub) ready = sub._done;
-				else if (w is WWW www) ready = www.isDone;
+				else if (w is WWW www) ready = www.Finish();
 				else ready = next;
 				if (ready) Advance(c);
 			}

@@ -233,6 +233,8 @@ namespace UnityEngine
 		}
 
 		public bool isDone => _done;
+		// Frames take no real time here, so a coroutine waiting on a request holds its frame until the request ends.
+		internal bool Finish() { _task.Wait(); return _done; }
 		public float progress => _done ? 1f : 0f;
 		public string error => _done ? _error : null;
 		public byte[] bytes => _done && _bytes != null ? _bytes : new byte[0];

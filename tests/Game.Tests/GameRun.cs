@@ -7,6 +7,12 @@ public static class GameRun
 {
 	public static string Play(string dataDir, string cloudDir, params string[] commands)
 	{
+		return PlayWithHosts(dataDir, cloudDir, "s3.amazonaws.com=127.0.0.1:9", commands);
+	}
+
+	// hostMap points the level server at this machine (GAME_HOST_MAP); the default is a closed port.
+	public static string PlayWithHosts(string dataDir, string cloudDir, string hostMap, params string[] commands)
+	{
 		string framework = AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar);
 		string config = Path.GetFileName(Path.GetDirectoryName(framework));
 		string root = Path.GetFullPath(Path.Combine(framework, "..", "..", "..", "..", ".."));
@@ -19,7 +25,7 @@ public static class GameRun
 		};
 		info.Environment["GAME_DATA_DIR"] = dataDir;
 		info.Environment["GAME_CLOUD_DIR"] = cloudDir;
-		info.Environment["GAME_HOST_MAP"] = "s3.amazonaws.com=127.0.0.1:9";
+		info.Environment["GAME_HOST_MAP"] = hostMap;
 		using Process p = Process.Start(info);
 		var error = p.StandardError.ReadToEndAsync();
 		foreach (string c in commands) p.StandardInput.WriteLine(c);
