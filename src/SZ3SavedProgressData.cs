@@ -151,6 +151,8 @@ public class SZ3SavedProgressData : SZ3ProgressData
 		
 		if(onSyncSuccess != null)
 			onSyncSuccess();
+		
+		Synchronize();
 	}
 	
 	
