@@ -20,7 +20,7 @@ public static class GameScene
 		pm.bonusDisplay = PointDisplay(tpl, "BonusPoint", true);
 		pm.pointSounds = Resources.Load<SoundCollection>("Sounds/Game");
 
-		TweenVisible top = h.topBar = At(Popup<TweenVisible>(hud, "TopBar", true), 0f, 300f, 1280f, 120f);
+		TweenVisible top = h.topBar = At(Popup<TweenVisible>(hud, "TopBar"), 0f, 300f, 1280f, 120f);
 		top.hiddenOffset = new Vector3(0f, 150f, 0f);
 		h.topBarGroup = top.GetComponent<CanvasGroup>();
 		h.menuButton = At(Btn(top.transform, "Menu", h.ShowMenu, "Menu"), -570f, 0f);
@@ -34,7 +34,7 @@ public static class GameScene
 		stars.star_1 = Star(stars.transform, "Star1", 50f);
 		stars.star_2 = Star(stars.transform, "Star2", 150f);
 
-		TweenVisible bottom = h.bottomBar = At(Popup<TweenVisible>(hud, "BottomBar", true), 0f, -310f, 1280f, 100f);
+		TweenVisible bottom = h.bottomBar = At(Popup<TweenVisible>(hud, "BottomBar"), 0f, -310f, 1280f, 100f);
 		bottom.hiddenOffset = new Vector3(0f, -150f, 0f);
 		h.bottomBarGroup = bottom.GetComponent<CanvasGroup>();
 		UIShotCounter shots = h.shotCounter = At(Add<UIShotCounter>(bottom.transform, "Shots"), -580f, 0f, 40f, 40f);
@@ -79,6 +79,7 @@ public static class GameScene
 		rp.duration = 2f;
 		rp.animatorParent = Fill(Add<Animator>(rp.transform, "Letters")).gameObject;
 		rp.rampageAnimator = rp.animatorParent.GetComponent<Animator>();
+		Txt(rp.animatorParent.transform, "Word", "RAMPAGE!");
 		string word = "RAMPAGE";
 		for (int i = 0; i < word.Length; i++)
 		{

@@ -10,6 +10,7 @@ public static class MenuScene
 	{
 		MainCamera(new Vector3(0f, 0f, -10f));
 		Events();
+		new GameObject("UnityAnalytics", typeof(UnityAnalyticsIntegration));
 		Persistent();
 		Sync();
 		Transform canvas = Canvas("Canvas", 0);
@@ -60,6 +61,8 @@ public static class MenuScene
 		Btn(li.transform, "Close", li.Close);
 		li.inviteButton = Btn(li.transform, "Invite", li.InviteFriends).gameObject;
 		li.loginButton = FacebookLogin(li.transform, "Login");
+		li.powerupButtons = new UIPowerupMenuButton[3];
+		for (int i = 0; i < 3; i++) Label((li.powerupButtons[i] = At(Add<UIPowerupMenuButton>(li.transform, "Powerup" + i, typeof(Image)), -150f + 150f * i, -100f)).transform, "Count", "");
 
 		UIPurchaseScreen ps = Popup<UIPurchaseScreen>(root, "PurchaseScreen");
 		ps.label = Label(ps.transform, "Name", "");
@@ -128,10 +131,10 @@ public static class MenuScene
 
 		UIIAPMenu iap = p.iapMenu = Popup<UIIAPMenu>(root, "Store");
 		iap.backgroundDim = dim;
-		iap.items = new UIIAPItem[SZ3IAP.goldCount];
+		iap.items = new UIIAPItem[SZ3IAP.goldCount + 3];
 		for (int i = 0; i < iap.items.Length; i++)
 		{
-			UIIAPItem it = iap.items[i] = Add<UIIAPItem>(iap.transform, "Gold" + i);
+			UIIAPItem it = iap.items[i] = Add<UIIAPItem>(iap.transform, i < SZ3IAP.goldCount ? "Gold" + i : "Freebie" + (i - SZ3IAP.goldCount));
 			Clickable(it, it.Purchase);
 			it.amount = Label(it.transform, "Amount", "");
 			it.price = Label(it.transform, "Price", "");
@@ -139,6 +142,7 @@ public static class MenuScene
 		}
 		iap.loadingIndicator = Label(iap.transform, "Loading", "Loading store").gameObject;
 		iap.storeAvailableIndicator = Label(iap.transform, "Unavailable", "Store not available").gameObject;
+		iap.missingAmount = Label(iap.transform, "Missing", "");
 		iap.dim = Popup<TweenVisible>(iap.transform, "Busy");
 		Btn(iap.transform, "Close", iap.Close);
 
@@ -225,16 +229,18 @@ public static class MenuScene
 		Btn(o.transform, "Close", o.Hide);
 	}
 
-	// Rating popup: its three follow-up prompts.
+	// Rating popup: its three follow-up prompts; the map's Rate button opens the bribe prompt, whose Review gives the review reward.
 	static void Rating(Transform canvas)
 	{
 		UIRatingPopup r = Add<UIRatingPopup>(canvas, "Rating");
 		r.bribePrompt = Prompt(r.transform, "Bribe");
 		r.emailPrompt = Prompt(r.transform, "Email");
 		r.reviewPrompt = Prompt(r.transform, "Review");
+		At(Btn(canvas, "RateButton", r.bribePrompt.Show), -460f, -300f);
+		Btn(r.bribePrompt.transform, "Review", _TEMP_Progress.ReviewBribe).onClick.AddListener(r.bribePrompt.Hide);
 	}
 
-	// Survey popup: three rating toggles in a group, a comment field, Continue (enabled once a rating is on).
+	// Survey popup: three rating toggles in a group, a comment field, Continue (enabled once a rating is on); the map's Survey button opens it.
 	static void Survey(Transform canvas)
 	{
 		UISurvey s = Popup<UISurvey>(canvas, "Survey");
@@ -247,6 +253,7 @@ public static class MenuScene
 		s.comment = Add<InputField>(s.transform, "Comment");
 		s.comment.textComponent = Label(s.comment.transform, "Text", "");
 		s.continueButton = Btn(s.transform, "Continue", s.Hide);
+		At(Btn(canvas, "SurveyButton", s.Show), -340f, -300f);
 	}
 
 	static TweenVisible Prompt(Transform parent, string name)

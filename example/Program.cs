@@ -87,7 +87,7 @@ public static class Program
 		}
 	}
 
-	// Prints the visible texts, buttons and toggles of every active object, scene and persistent.
+	// Prints the visible texts, buttons, toggles and images of every active object, scene and persistent (a downloaded picture with its size).
 	static void Show()
 	{
 		Say("scene " + Application.loadedLevelName);
@@ -103,6 +103,8 @@ public static class Program
 		Selectable s = t.GetComponent<Selectable>();
 		if (s is Toggle g) Say("toggle " + path + (g.isOn ? " on" : " off"));
 		else if (s is Button) Say("button " + path + (s.enabled && s.IsInteractable() ? "" : " (disabled)"));
+		Image im = t.GetComponent<Image>();
+		if (im != null && im.enabled && s == null) Say("image " + path + (im.sprite != null && im.sprite.texture != null && string.IsNullOrEmpty(im.sprite.name) ? " " + im.sprite.texture.width + "x" + im.sprite.texture.height : ""));
 		List<Transform> children = Children(t);
 		foreach (Transform c in children) Walk(c, path + "/" + Segment(children, c));
 	}

@@ -1,6 +1,7 @@
 using UnityEngine;
 
-// A box waiting off the level at parkedPosition; shooting it opens the bonus roulette and parks it again.
+// A box floating high over the next firing point; shooting it opens the bonus roulette and parks it
+// off the level at parkedPosition.
 public class BonusBox : MonoBehaviour
 {
 	public static readonly Vector3 parkedPosition = new Vector3(1000f, 1000f, 1000f);
@@ -10,6 +11,8 @@ public class BonusBox : MonoBehaviour
 	public void Initialize(LevelManager m)
 	{
 		_manager = m;
+		Vector3 p = m.pathPoints[Mathf.Min(m.currentArea + 1, m.pathPoints.Length - 1)].position;
+		transform.position = new Vector3(p.x, LevelSpawnConstants.physicalHeight * 0.25f, 0f);
 	}
 
 	public void Hit(BulletHitInfo info)

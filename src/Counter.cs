@@ -32,7 +32,7 @@ public class Counter
 
 	public bool Update()
 	{
-		_time += Time.deltaTime;
+		_time += Time.unscaledDeltaTime;
 		float c = Mathf.Lerp(_start, _target, (_time - _delay) / _duration);
 		if (c == _count)
 		{

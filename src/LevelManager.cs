@@ -217,7 +217,7 @@ public class LevelManager : MonoBehaviour
 		hud.Initialize(this, goals, totalShots);
 
 		hud.bonusRoulette.Initialize(this);
-		foreach (UIPowerupInGameManager powerups in FindObjectsOfType<UIPowerupInGameManager>()) powerups.Initialize(this);
+		hud.GetComponentInChildren<UIPowerupInGameManager>(true).Initialize(this);
 
 		int goalTotal = 0;
 		for (int i = 0; i < goals.Length; i++)
@@ -478,6 +478,7 @@ public class LevelManager : MonoBehaviour
 		// down.
 		lastTurnRemainingShots = shotsRemaining;
 		lastTurnShots = currentShots;
+		_lastTurnRampage = rampage;
 
 		spawnManager.StartTurn();
 		hud.UseBullet();
@@ -719,6 +720,10 @@ public class LevelManager : MonoBehaviour
 		currentShots = lastTurnShots;
 		shotsRemaining = lastTurnRemainingShots;
 		hud.shotCounter.SetShots(shotsRemaining);
+		if (pathPoints[lastTurnArea].firingPoint != null)
+		{
+			pathPoints[lastTurnArea].firingPoint.SetShots(currentShots);
+		}
 
 		spawnManager.Rewind();
 		_data.destructibleGrid.Rewind();
@@ -839,9 +844,8 @@ public class LevelManager : MonoBehaviour
 		yield return new WaitForSeconds(1f);
 
 		float targetMoveTime = Time.time;
-		// The last path point has no next point, so the character only moves when there is a later
-		// area.
-		if (currentArea < pathPoints.Length - 1)
+		// The character moves on once the point's shots are spent and there is a later area.
+		if (currentShots <= 0 && currentArea < pathPoints.Length - 1)
 		{
 			targetMoveTime += character.Move(pathPoints[currentArea].movePoints, null, false);
 		}

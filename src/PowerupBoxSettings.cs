@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// Bonus boxes of a level: extraTurns are added to the last firing point, and boxes the camera has left behind are parked for reuse.
+// Bonus boxes of a level: extraTurns are added to the last firing point, and boxes the camera has left behind are set up again ahead.
 public class PowerupBoxSettings : ScriptableObject
 {
 	public int extraTurns;
@@ -15,7 +15,6 @@ public class PowerupBoxSettings : ScriptableObject
 		{
 			if (cam.WorldToViewportPoint(boxes[i].transform.position).x < 0f)
 			{
-				boxes[i].transform.position = BonusBox.parkedPosition;
 				boxes[i].Initialize(manager);
 			}
 		}

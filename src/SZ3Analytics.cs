@@ -179,6 +179,20 @@ public class SZ3Analytics : MonoBehaviour
     UnityAnalytics.CustomEvent(SZ3Analytics.rewindEvent, dict);    
   }
 
+  public static void SurveyEvent(
+    string rating,
+    string comment)
+  {
+    Dictionary<string, object> dict = new Dictionary<string, object>(3);
+    dict.Add("rating", rating);
+    dict.Add("comment", comment);
+
+    GRFlurryAndroid.LogEventWithParameters(SZ3Analytics.surveyEvent, new Dictionary<string, string> { { "rating", rating }, { "comment", comment } }, false);
+
+    dict.Add("version", _TEMP_Progress.levelsDirectory.version);
+    UnityAnalytics.CustomEvent(SZ3Analytics.surveyEvent, dict);
+  }
+
   public static void PurchaseEvent(
     string productId,
     decimal price,

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// A powerup the player selects and then aims by touch. Use consumes it and deselects it in the UI.
+/// A powerup the player selects and then aims by touch. Use consumes it and deselects it in the level and the UI.
 /// </summary>
 public abstract class SelectablePowerup : ScriptableObject
 {
@@ -33,6 +33,7 @@ public abstract class SelectablePowerup : ScriptableObject
     public virtual void Use()
     {
         this._manager.UsePowerup();
+        //MUT this.Deselect();
         this._powerupManager.DeselectPowerup();
         if (this._item != null)
         {

@@ -8,6 +8,7 @@ public class UIFacebookButton : MonoBehaviour
 	{
 		Refresh();
 		GRFacebook.onInitialized += Refresh;
+		GRFacebook.onLoggedIn += Refresh;
 		GRFacebook.onLoggedInFailed += Refresh;
 		GRFacebook.onLoggedOut += Refresh;
 	}
@@ -15,6 +16,7 @@ public class UIFacebookButton : MonoBehaviour
 	void OnDestroy()
 	{
 		GRFacebook.onInitialized -= Refresh;
+		GRFacebook.onLoggedIn -= Refresh;
 		GRFacebook.onLoggedInFailed -= Refresh;
 		GRFacebook.onLoggedOut -= Refresh;
 	}

@@ -19,8 +19,8 @@ public class UIIAPItem: MonoBehaviour
 
     public void Refresh()
     {
-        // Every store entry stays hidden until the store items have loaded.
-        gameObject.SetActive(GRInAppPurchase.itemsLoaded);
+        // An entry shows only while its item is available (a loaded pack, an unclaimed freebie, a ready video).
+        gameObject.SetActive(_item.available);
 
         price.text = _item.buyText;
         amount.text = _item.amount.ToString();

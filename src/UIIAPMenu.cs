@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 using System;
 
 public class UIIAPMenu : TweenVisible
@@ -7,6 +8,7 @@ public class UIIAPMenu : TweenVisible
     public int selectedIndex;
     public TweenVisibleBase dim;
     public GameObject loadingIndicator, storeAvailableIndicator;
+    public Text missingAmount;
     public TweenVisible backgroundDim;
 
     protected Action _onClose;
@@ -17,11 +19,11 @@ public class UIIAPMenu : TweenVisible
         base.Start();
         SZ3IAP.onRefresh += Refresh;
 
+        FreebieItemSettings[] freebies = InAppPurchaseSettings.Load().freebies;
         for (int i = 0; i < items.Length; i++)
         {
-            // items must have no more entries than SZ3IAP.gold, because item i is bound to gold
-            // entry i.
-            items[i].Initialize(SZ3IAP.gold[i]);
+            // Item i is bound to gold entry i; the items after the gold entries to the freebies in order.
+            items[i].Initialize(i < SZ3IAP.gold.Length ? SZ3IAP.gold[i] : GRInAppPurchase.items[freebies[i - SZ3IAP.gold.Length].id]);
         }
     }
     void OnDestroy()
@@ -33,6 +35,7 @@ public class UIIAPMenu : TweenVisible
     {
         _onClose = onClose;
         _dimBackground = dimBackground;
+        missingAmount.text = "You need " + (amount - _TEMP_Progress.progress.gold.amount) + " more gold";
 
         if (_dimBackground)
         {
@@ -48,6 +51,7 @@ public class UIIAPMenu : TweenVisible
     public override void Show()
     {
         _dimBackground = true;
+        missingAmount.text = "";
 
         if (_dimBackground)
         {

@@ -8,6 +8,7 @@ public class UILevelInfo: TweenVisible
     public Image[] goalImages;
     
     public UIPurchaseScreen purchaseScreen;
+    public UIPowerupMenuButton[] powerupButtons;
     public UIEnergyPopup energyPopup;
     public TweenVisible backgroundDim;
 
@@ -68,6 +69,10 @@ public class UILevelInfo: TweenVisible
         RefreshButtons();
         
         Show();
+        for(int i = 0; i < powerupButtons.Length; i++)
+        {
+            powerupButtons[i].Initialize(this, _TEMP_Progress.powerups[i]);
+        }
     }
 
     public void Play()
@@ -110,6 +115,10 @@ public class UILevelInfo: TweenVisible
 
     protected void OnPurchaseItem(CollectablePowerup powerup)
     {
+        for(int i = 0; i < powerupButtons.Length; i++)
+        {
+            powerupButtons[i].OnItemPurchased(powerup);
+        }
     }
 
     protected void OnClosed()

@@ -15,6 +15,7 @@ public class UISurvey : TweenVisible
 
     public override void Hide(System.Action callback, float additionalDelay)
     {
+        SZ3Analytics.SurveyEvent(likeButton.isOn ? "like" : neutralButton.isOn ? "neutral" : "dislike", comment.text);
         base.Hide(callback, additionalDelay);
     }
 

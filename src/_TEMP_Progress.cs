@@ -33,6 +33,7 @@ public class _TEMP_Progress : MonoBehaviour
 	public static IncrementalCurrencyItem levelContinue {get; protected set;}
 	public static CurrencyItem levelRewind {get; protected set;}
 	public static CurrencyItem gateSkip {get; protected set;}
+	public static CollectablePowerup[] powerups {get; protected set;}
 	public static SZ3SavedProgressData progress {get; protected set;}
 	public static LevelsDirectory levelsDirectory {get; protected set;}
 	public static bool reviewBribeUsed {get; protected set;}
@@ -74,6 +75,7 @@ public class _TEMP_Progress : MonoBehaviour
 		levelContinue = new IncrementalCurrencyItem(progress.gold, 9, 3, "Continue");
 		levelRewind = new CurrencyItem(progress.gold, 6, "Rewind");
 		gateSkip = new CurrencyItem(progress.gold, 9, "Gate Skip");
+		powerups = new CollectablePowerup[] { new CollectablePowerup(_saveFile, SZ3ProgressData.extraMovesPowerupKey, progress.gold, 9, 3, "Extra Moves", "More shots for a level"), new CollectablePowerup(_saveFile, SZ3ProgressData.nukePowerupKey, progress.gold, 12, 3, "Nuke", "A blast for a level"), new CollectablePowerup(_saveFile, SZ3ProgressData.doublePowerupKey, progress.gold, 6, 3, "Double", "Double shots for a level") };
 		// Five punch slots give 1, 1, 1, 1 and then 3 gold, with 3600 seconds between punches.
 		punchCard = new PunchCard(new PunchCardReward[] { new PunchCardReward(progress.gold, 1), new PunchCardReward(progress.gold, 1), new PunchCardReward(progress.gold, 1), new PunchCardReward(progress.gold, 1), new PunchCardReward(progress.gold, 3) }, 3600, _saveFile, "punchCard");
 		reviewBribeUsed = _saveFile.GetBool(reviewBribeUsedKey, false);

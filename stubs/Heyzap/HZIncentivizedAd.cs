@@ -1,9 +1,10 @@
-// Stand-in for Heyzap's incentivized video ads: a fetched ad is available, and showing it reports the reward as earned.
+// Stand-in for Heyzap's incentivized video ads: a fetched ad is available, and showing it reports the reward as earned (as not earned when a test sets testVideoSkipped: the viewer closed it early).
 using System;
 using System.Collections.Generic;
 
 public class HZIncentivizedAd
 {
+	public static bool testVideoSkipped;
 	static readonly HashSet<string> _fetched = new HashSet<string>();
 	static Action<string, string> _listener;
 
@@ -29,7 +30,7 @@ public class HZIncentivizedAd
 			return;
 		}
 		_listener("show", tag);
-		_listener("incentivized_result_complete", tag);
+		_listener(testVideoSkipped ? "incentivized_result_incomplete" : "incentivized_result_complete", tag);
 		_listener("hide", tag);
 	}
 }

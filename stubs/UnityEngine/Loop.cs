@@ -382,7 +382,8 @@ namespace UnityEngine
 			if (v == null) return null;
 			if (v is Object o) return map.TryGetValue(o, out object r) ? r : o;
 			Type t = v.GetType();
-			if (t.IsPrimitive || t.IsEnum || v is string || v is Delegate || t.Namespace == "UnityEngine" && t.IsValueType) return v;
+			if (v is Delegate d) return d.Target != null && map.TryGetValue(d.Target, out object target) ? Delegate.CreateDelegate(t, target, d.Method) : v;
+			if (t.IsPrimitive || t.IsEnum || v is string || t.Namespace == "UnityEngine" && t.IsValueType) return v;
 			if (!t.IsValueType && map.TryGetValue(v, out object seen)) return seen;
 			if (t.IsArray && t.GetArrayRank() == 1)
 			{

@@ -60,4 +60,20 @@ public class EconomyTests : GameTest
 		Assert.Equal(4, gold.amount);
 		Assert.Equal(0, card.progress);
 	}
+
+	[Fact]
+	public void SaveFileIsStoredObfuscatedAndReadsBack()
+	{
+		ObfuscatedFile file = new ObfuscatedFile("storedTest");
+		file.SetInt("energy", 3);
+		file.SetBool("reviewBribeUsed", true);
+		file.Save();
+		string stored = System.IO.File.ReadAllText(System.IO.Path.Combine(_dataDir, "storedTest"));
+		Assert.DoesNotContain("energy", stored);
+		Assert.DoesNotContain("True", stored);
+
+		ObfuscatedFile back = new ObfuscatedFile("storedTest");
+		Assert.Equal(3, back.GetInt("energy"));
+		Assert.True(back.GetBool("reviewBribeUsed"));
+	}
 }

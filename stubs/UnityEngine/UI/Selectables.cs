@@ -31,7 +31,7 @@ namespace UnityEngine.UI
 
 	public class Button : Selectable, IPointerClickHandler, ISubmitHandler
 	{
-		public class ButtonClickedEvent : UnityEvent
+		[System.Serializable] public class ButtonClickedEvent : UnityEvent
 		{
 		}
 
@@ -68,7 +68,7 @@ namespace UnityEngine.UI
 			Fade
 		}
 
-		public class ToggleEvent : UnityEvent<bool>
+		[System.Serializable] public class ToggleEvent : UnityEvent<bool>
 		{
 		}
 
@@ -179,7 +179,7 @@ namespace UnityEngine.UI
 			Clamped
 		}
 
-		public class ScrollRectEvent : UnityEvent<Vector2>
+		[System.Serializable] public class ScrollRectEvent : UnityEvent<Vector2>
 		{
 		}
 
@@ -305,11 +305,11 @@ namespace UnityEngine.UI
 
 	public class InputField : Selectable, ISubmitHandler
 	{
-		public class SubmitEvent : UnityEvent<string>
+		[System.Serializable] public class SubmitEvent : UnityEvent<string>
 		{
 		}
 
-		public class OnChangeEvent : UnityEvent<string>
+		[System.Serializable] public class OnChangeEvent : UnityEvent<string>
 		{
 		}
 

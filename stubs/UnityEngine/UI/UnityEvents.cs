@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Events (UnityEvent, UnityAction): listeners added in code, no persistent ones.
+// Stand-in for Unity's UnityEngine.Events (UnityEvent, UnityAction): listeners added in code; a copy made by Instantiate keeps them, pointed at the copy where they target its own objects.
 using System;
 using System.Collections.Generic;
 
@@ -9,7 +9,7 @@ namespace UnityEngine.Events
 	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 	public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 
-	public abstract class UnityEventBase
+	[Serializable] public abstract class UnityEventBase
 	{
 		protected List<Delegate> _listeners;
 
@@ -44,7 +44,7 @@ namespace UnityEngine.Events
 		}
 	}
 
-	public class UnityEvent : UnityEventBase
+	[Serializable] public class UnityEvent : UnityEventBase
 	{
 		public void AddListener(UnityAction call) { Add(call); }
 		public void RemoveListener(UnityAction call) { Remove(call); }
@@ -55,7 +55,7 @@ namespace UnityEngine.Events
 		}
 	}
 
-	public class UnityEvent<T0> : UnityEventBase
+	[Serializable] public class UnityEvent<T0> : UnityEventBase
 	{
 		public void AddListener(UnityAction<T0> call) { Add(call); }
 		public void RemoveListener(UnityAction<T0> call) { Remove(call); }
@@ -66,7 +66,7 @@ namespace UnityEngine.Events
 		}
 	}
 
-	public class UnityEvent<T0, T1> : UnityEventBase
+	[Serializable] public class UnityEvent<T0, T1> : UnityEventBase
 	{
 		public void AddListener(UnityAction<T0, T1> call) { Add(call); }
 		public void RemoveListener(UnityAction<T0, T1> call) { Remove(call); }
