@@ -177,7 +177,6 @@ public static class MenuScene
 	{
 		Transform tpl = Templates(canvas);
 		ScrollRect s = Scroll(canvas, "Map", false, typeof(UIMap), typeof(Image));
-		((RectTransform)s.transform).pivot = new Vector2(0f, 0.5f);
 		Fill(s);
 		UIMap map = s.GetComponent<UIMap>();
 		map.scroll = s;
@@ -237,7 +236,7 @@ public static class MenuScene
 		r.emailPrompt = Prompt(r.transform, "Email");
 		r.reviewPrompt = Prompt(r.transform, "Review");
 		At(Btn(canvas, "RateButton", r.bribePrompt.Show), -460f, -300f);
-		Btn(r.bribePrompt.transform, "Review", _TEMP_Progress.ReviewBribe).onClick.AddListener(r.bribePrompt.Hide);
+		Btn(r.bribePrompt.transform, "Review", r.ReviewBribe).onClick.AddListener(r.bribePrompt.Hide);
 	}
 
 	// Survey popup: three rating toggles in a group, a comment field, Continue (enabled once a rating is on); the map's Survey button opens it.

@@ -13,6 +13,8 @@ public static class Program
 	public static int Main(string[] args)
 	{
 		Engine.RegisterScene("_TEMP_CheckValid", CheckValid);
+		Engine.RegisterScene("_TEMP_AngleCalculator", () => new GameObject("AngleCalculator", typeof(_TEMP_AngleCalculator)));
+		Engine.RegisterScene("_TEMP_InputTest", InputTest);
 		Engine.RegisterScene("menu", MenuScene.Build);
 		Engine.RegisterScene("game", GameScene.Build);
 		int s = Array.IndexOf(args, "--scene");
@@ -39,6 +41,15 @@ public static class Program
 		SceneKit.MainCamera(new Vector3(0f, 0f, -10f));
 		Text message = SceneKit.Label(SceneKit.Canvas("Canvas", 0), "Invalid", "This build is not valid.");
 		new GameObject("CheckValid", typeof(_TEMP_CheckValid)).GetComponent<_TEMP_CheckValid>().invalidMessage = message.gameObject;
+	}
+
+	// The input debug scene: a button to point at, and _TEMP_InputTest logging the selected object and whether the pointer is over UI each frame.
+	static void InputTest()
+	{
+		SceneKit.MainCamera(new Vector3(0f, 0f, -10f));
+		SceneKit.Events();
+		SceneKit.At(SceneKit.Btn(SceneKit.Canvas("Canvas", 0), "Button", null), 0f, 0f);
+		new GameObject("InputTest", typeof(_TEMP_InputTest));
 	}
 
 	static bool Command(string c, string[] w, string rest)
@@ -81,13 +92,14 @@ public static class Program
 		else if (!s.enabled || !s.IsInteractable()) Say(path + " is not interactable");
 		else
 		{
+			if (EventSystem.current != null) EventSystem.current.SetSelectedGameObject(t.gameObject);
 			ExecuteEvents.Execute(t.gameObject, new PointerEventData(EventSystem.current) { position = t.position }, ExecuteEvents.pointerClickHandler);
 			Say(s is Toggle g ? "toggled " + path + (g.isOn ? " on" : " off") : "clicked " + path);
 			Frames(1f);
 		}
 	}
 
-	// Prints the visible texts, buttons, toggles and images of every active object, scene and persistent (a downloaded picture with its size).
+	// Prints the visible texts, buttons, toggles, images and horizontal scroll positions of every active object, scene and persistent (a downloaded picture with its size).
 	static void Show()
 	{
 		Say("scene " + Application.loadedLevelName);
@@ -105,6 +117,8 @@ public static class Program
 		else if (s is Button) Say("button " + path + (s.enabled && s.IsInteractable() ? "" : " (disabled)"));
 		Image im = t.GetComponent<Image>();
 		if (im != null && im.enabled && s == null) Say("image " + path + (im.sprite != null && im.sprite.texture != null && string.IsNullOrEmpty(im.sprite.name) ? " " + im.sprite.texture.width + "x" + im.sprite.texture.height : ""));
+		ScrollRect sr = t.GetComponent<ScrollRect>();
+		if (sr != null && sr.horizontal) Say("scroll " + path + " " + (sr.horizontalNormalizedPosition + 0f).ToString("0.00", CultureInfo.InvariantCulture));
 		List<Transform> children = Children(t);
 		foreach (Transform c in children) Walk(c, path + "/" + Segment(children, c));
 	}

@@ -452,10 +452,7 @@ public class SZ3Facebook
 		{
 			_TEMP_Progress.energy.Give();
 		}
-		else
-		{
-			SendLife(request.senderId);
-		}
+		SendLife(request.senderId);
 		OnDeleteRequest(request, result);
 	}
 	protected static void OnDeleteRequest(SZ3FacebookRequest request, FBResult result)

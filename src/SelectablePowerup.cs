@@ -33,7 +33,7 @@ public abstract class SelectablePowerup : ScriptableObject
     public virtual void Use()
     {
         this._manager.UsePowerup();
-        //MUT this.Deselect();
+        this.Deselect();
         this._powerupManager.DeselectPowerup();
         if (this._item != null)
         {

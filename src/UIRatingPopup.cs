@@ -8,4 +8,9 @@ public class UIRatingPopup : MonoBehaviour
     public TweenVisibleBase bribePrompt;
     public TweenVisibleBase emailPrompt;
     public TweenVisibleBase reviewPrompt;
+
+    public void ReviewBribe()
+    {
+        _TEMP_Progress.ReviewBribe();
+    }
 }

@@ -29,7 +29,7 @@ public class FacebookTests : GameTest
 		return "file://" + path;
 	}
 
-	string Play(params string[] commands) { string o = GameRun.Play(_dataDir, _cloudDir, commands); File.AppendAllText("/tmp/facebook/testout.txt", "=====\n" + o); return o; }
+	string Play(params string[] commands) => GameRun.Play(_dataDir, _cloudDir, commands);
 
 	Items Requests() => (Items)((Node)Json.Deserialize(File.ReadAllText(Path.Combine(_dataDir, "facebook_graph.json"))))["apprequests"];
 
@@ -91,7 +91,7 @@ public class FacebookTests : GameTest
 		Assert.Contains("text Persistent/Energy/Count \"4\"", shows[3]);
 		Assert.Contains("text Persistent/Energy/Count \"5\"", shows[4]);
 		Assert.Contains("NoMessages", shows[4]);
-		Assert.Equal(new[] { "3:0" }, Requests().Select(Sent));
+		Assert.Equal(new[] { "3:0", "2:0" }, Requests().Select(Sent));
 	}
 
 	[Fact]

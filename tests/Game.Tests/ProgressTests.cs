@@ -12,9 +12,7 @@ public class ProgressTests : GameTest
 
 	string Run(params string[] commands)
 	{
-		string o = GameRun.Play(_dataDir, _cloudDir, string.Join("\n", commands).Split('\n'));
-		System.IO.File.AppendAllText("/tmp/progress/dbg-" + GetType().Name + ".txt", "=====\n" + o);
-		return o;
+		return GameRun.Play(_dataDir, _cloudDir, string.Join("\n", commands).Split('\n'));
 	}
 
 	static string Misses(int n)
@@ -79,20 +77,26 @@ public class ProgressTests : GameTest
 	}
 
 	[Fact]
-	public void AGateWaitsItsTimerAndSkippingItCostsGold()
+	public void GateLevelsWaitTheGateTimerAndSkippingCostsGold()
 	{
-		Progress(SZ3ProgressData.currentLevelKey, "4", SZ3ProgressData.currentGateLevelKey, "1");
+		const string Gate = "click Canvas/Map/Content/Gate(Clone)";
+		Progress(SZ3ProgressData.currentLevelKey, "4", SZ3ProgressData.currentGateLevelKey, "2");
+		Saved("gateEnergy", 0, 86401);
+		string third = Run(Gate, "show", "click Persistent/GateInfo/Play", "wait 8", "show");
+		Assert.Contains("image Persistent/GateInfo/Marker1", third);
+		Assert.Contains("Goal(Clone)#2/Body/Count \"0/3\"", third);
+
 		Saved("gateEnergy", 0, 3600);
-		string output = Run("click Canvas/Map/Content/Gate(Clone)", "show", "click Persistent/GateInfo/Play", "click Persistent/GateInfo/Skip", "show", "click Persistent/Store/Close", Cheat, "click Persistent/GateInfo/Skip", "wait 2", "show");
+		string output = Run(Gate, "show", "click Persistent/GateInfo/Play", "click Persistent/GateInfo/Skip", "show", "click Persistent/Store/Close", Cheat, "click Persistent/GateInfo/Skip", "wait 2", "show");
 		Assert.Contains("button Canvas/Map/Content/Level(Clone)#5 (disabled)", output);
-		Assert.Contains("image Persistent/GateInfo/Marker0", output);
-		Assert.DoesNotContain("GateInfo/Marker1", output);
+		Assert.DoesNotContain("GateInfo/Marker2", output);
 		Assert.Matches("GateInfo/Wait \"Next\\\\nLevel:\\\\n22:59:[45]\\d\"", output);
 		Assert.Contains("Persistent/GateInfo/Play is not active", output);
 		Assert.Contains("You need 9 more gold", output);
-		Assert.Contains("button Canvas/Map/Content/Level(Clone)#5\n", output);
-		Assert.DoesNotContain("Gate(Clone)\n", output.Substring(output.LastIndexOf("scene menu")));
-		Assert.Equal(41, Gold(output));
+		string after = output.Substring(output.LastIndexOf("scene menu"));
+		Assert.Contains("button Canvas/Map/Content/Level(Clone)#5\n", after);
+		Assert.DoesNotContain("Gate(Clone)", after);
+		Assert.Equal(41, Gold(after));
 	}
 
 	[Fact]
