@@ -67,7 +67,7 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		static System.Random _r = new System.Random();
+		static System.Random _r = int.TryParse(Environment.GetEnvironmentVariable("GAME_RANDOM_SEED"), out int s) ? new System.Random(s) : new System.Random();
 		public static int seed { set { _r = new System.Random(value); } }
 		public static float value => (float)_r.NextDouble();
 		public static float Range(float a, float b) => a + (b - a) * (float)(_r.Next(0, 16777217) / 16777216.0);

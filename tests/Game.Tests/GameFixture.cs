@@ -20,6 +20,7 @@ public abstract class GameTest : IDisposable
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", _dataDir);
 		Environment.SetEnvironmentVariable("GAME_CLOUD_DIR", _cloudDir);
 		Engine.Reset();
+		UnityEngine.Random.seed = 1;
 	}
 
 	public void Dispose()

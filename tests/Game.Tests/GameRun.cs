@@ -26,6 +26,7 @@ public static class GameRun
 		info.Environment["GAME_DATA_DIR"] = dataDir;
 		info.Environment["GAME_CLOUD_DIR"] = cloudDir;
 		info.Environment["GAME_HOST_MAP"] = hostMap;
+		info.Environment["GAME_RANDOM_SEED"] = "1";
 		using Process p = Process.Start(info);
 		var error = p.StandardError.ReadToEndAsync();
 		foreach (string c in commands) p.StandardInput.WriteLine(c);
