@@ -145,16 +145,7 @@ public static class GameScene
 		At(Btn(q.transform, "Quit", q.Accept, "Quit"), -100f, -100f);
 		At(Btn(q.transform, "Resume", q.Cancel, "Resume"), 100f, -100f);
 
-		UISurvey s = h.survey = Popup<UISurvey>(hud, "Survey");
-		s.ratingButtons = Add<ToggleGroup>(s.transform, "Ratings");
-		s.ratingButtons.allowSwitchOff = true;
-		s.likeButton = Tgl(s.ratingButtons.transform, "Like", false, null);
-		s.neutralButton = Tgl(s.ratingButtons.transform, "Neutral", false, null);
-		s.dislikeButton = Tgl(s.ratingButtons.transform, "Dislike", false, null);
-		s.likeButton.group = s.neutralButton.group = s.dislikeButton.group = s.ratingButtons;
-		s.comment = Add<InputField>(s.transform, "Comment");
-		s.comment.textComponent = Txt(s.comment.transform, "Text", "");
-		s.continueButton = Btn(s.transform, "Continue", s.Hide, "Continue");
+		h.survey = Survey(hud);
 
 		new GameObject("LevelInit", typeof(LevelInit)).GetComponent<LevelInit>().hud = h;
 	}

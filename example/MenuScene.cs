@@ -239,19 +239,10 @@ public static class MenuScene
 		Btn(r.bribePrompt.transform, "Review", r.ReviewBribe).onClick.AddListener(r.bribePrompt.Hide);
 	}
 
-	// Survey popup: three rating toggles in a group, a comment field, Continue (enabled once a rating is on); the map's Survey button opens it.
+	// The map's Survey button opens the survey popup.
 	static void Survey(Transform canvas)
 	{
-		UISurvey s = Popup<UISurvey>(canvas, "Survey");
-		s.ratingButtons = Add<ToggleGroup>(s.transform, "Ratings");
-		s.ratingButtons.allowSwitchOff = true;
-		s.likeButton = Tgl(s.ratingButtons.transform, "Like", false, null);
-		s.neutralButton = Tgl(s.ratingButtons.transform, "Neutral", false, null);
-		s.dislikeButton = Tgl(s.ratingButtons.transform, "Dislike", false, null);
-		s.likeButton.group = s.neutralButton.group = s.dislikeButton.group = s.ratingButtons;
-		s.comment = Add<InputField>(s.transform, "Comment");
-		s.comment.textComponent = Label(s.comment.transform, "Text", "");
-		s.continueButton = Btn(s.transform, "Continue", s.Hide);
+		UISurvey s = SceneKit.Survey(canvas);
 		At(Btn(canvas, "SurveyButton", s.Show), -340f, -300f);
 	}
 

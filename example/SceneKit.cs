@@ -53,6 +53,22 @@ public static class SceneKit
 		return t;
 	}
 
+	// The survey popup: three rating toggles in a group, a comment field, and Continue (enabled once a rating is on).
+	public static UISurvey Survey(Transform parent)
+	{
+		UISurvey s = Popup<UISurvey>(parent, "Survey");
+		s.ratingButtons = Add<ToggleGroup>(s.transform, "Ratings");
+		s.ratingButtons.allowSwitchOff = true;
+		s.likeButton = Tgl(s.ratingButtons.transform, "Like", false, null);
+		s.neutralButton = Tgl(s.ratingButtons.transform, "Neutral", false, null);
+		s.dislikeButton = Tgl(s.ratingButtons.transform, "Dislike", false, null);
+		s.likeButton.group = s.neutralButton.group = s.dislikeButton.group = s.ratingButtons;
+		s.comment = Add<InputField>(s.transform, "Comment");
+		s.comment.textComponent = Label(s.comment.transform, "Text", "");
+		s.continueButton = Btn(s.transform, "Continue", s.Hide, "Continue");
+		return s;
+	}
+
 	// A child Image.
 	public static Image Picture(Transform parent, string name) => Add<Image>(parent, name);
 
