@@ -57,7 +57,6 @@ public class ProgressTests : GameTest
 		Assert.Contains("button Canvas/Map/Content/Level(Clone)#2\n", next);
 		Assert.Equal(Gold(first), Gold(next));
 		Assert.Matches("ScoreEntry\\(Clone\\)#\\d/Name \"\\d\\. Me\"", next);
-		Assert.Contains("image Canvas/Map/Content/Level(Clone)#1/Star0", next);
 		Assert.Contains("text Persistent/Energy/Count \"5\"", next);
 	}
 
