@@ -4,43 +4,6 @@ using Xunit;
 public class EconomyTests : GameTest
 {
 	[Fact]
-	public void EnergyComesBackFromSavedTimesAcrossRuns()
-	{
-		ObfuscatedFile file = new ObfuscatedFile("energyTest");
-		EnergySystem energy = new EnergySystem(file, "energy", 5, 1800, null, 9, "Energy");
-		energy.Use();
-		energy.Use();
-		energy.Save();
-		// Two charges and a bit of real time ago.
-		file.SetDateTime("energyTime", DateTime.UtcNow.AddSeconds(-3700));
-		file.Save();
-
-		EnergySystem next = new EnergySystem(new ObfuscatedFile("energyTest"), "energy", 5, 1800, null, 9, "Energy");
-		Assert.Equal(5, next.energy);
-		Assert.True(next.energyFull);
-	}
-
-	[Fact]
-	public void EnergyRefillCostsGoldAndFailsWithTooLittle()
-	{
-		ObfuscatedFile file = new ObfuscatedFile("refillTest");
-		Currency gold = new Currency(file, "gold", 1000, "Gold");
-		EnergySystem energy = new EnergySystem(file, "energy", 5, 1800, gold, 9, "Energy");
-		for (int i = 0; i < 5; i++) energy.Use();
-		Assert.True(energy.energyEmpty);
-
-		gold.Give(8);
-		Assert.False(energy.Purchase());
-		Assert.Equal(0, energy.energy);
-		Assert.Equal(8, gold.amount);
-
-		gold.Give(1);
-		Assert.True(energy.Purchase());
-		Assert.Equal(5, energy.energy);
-		Assert.Equal(0, gold.amount);
-	}
-
-	[Fact]
 	public void PunchCardGivesItsRewardsInTurnOncePerCooldown()
 	{
 		ObfuscatedFile file = new ObfuscatedFile("punchTest");

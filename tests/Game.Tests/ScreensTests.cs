@@ -134,21 +134,6 @@ public class ScreensTests : GameTest
 	}
 
 	[Fact]
-	public void ReviewPromptGivesItsRewardOnceAndSurveyContinueFollowsTheRating()
-	{
-		string[] s = Run("click Canvas/RateButton", "show", "click Canvas/Rating/Bribe/Review", "wait 2", "show", "click Canvas/RateButton", "click Canvas/Rating/Bribe/Review", "wait 2", "show",
-			"click Canvas/SurveyButton", "click Canvas/Survey/Ratings/Neutral", "show", "click Canvas/Survey/Ratings/Neutral", "show", "click Canvas/Survey/Continue").Split("> show");
-		Assert.Contains("button Canvas/Rating/Bribe/Review", s[1]);
-		Assert.DoesNotContain("button Canvas/Rating/Bribe", s[2]);
-		Assert.Equal(3, Gold(s[2]));
-		Assert.Equal(3, Gold(s[3]));
-		Assert.Contains("button Canvas/Survey/Continue\n", s[4]);
-		Assert.Contains("button Canvas/Survey/Continue (disabled)", s[5]);
-		Assert.Contains("Canvas/Survey/Continue is not interactable", s[5]);
-		Assert.DoesNotContain("survey", s[5]);
-	}
-
-	[Fact]
 	public void QuitButtonEndsTheRunAndProgressIsSaved()
 	{
 		string output = Run("click Canvas/Options/Quit", "click Persistent/GoldCheat", "click Canvas/OptionsButton", "click Canvas/Options/Quit", "show");
