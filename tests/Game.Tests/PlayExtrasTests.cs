@@ -141,6 +141,76 @@ public class PlayExtrasTests : GameTest
 		Assert.False(button.isOn);
 	}
 
+	// Level 6's fence (at -24, -18) is aimed at along the floor from the first firing point.
+	static Vector3 Fence => Camera.main.WorldToScreenPoint(new Vector3(-24f, -15f, 0f));
+
+	[Fact]
+	public void AShotFenceBurnsLightsAFlameBesideItAndLetsShotsThroughUntilRewound()
+	{
+		LevelManager m = Load(6);
+		BurnEffectNode frame = Object.FindObjectOfType<BurnEffectNode>();
+		Drag(new Vector3(300f, 200f, 0f), Fence);
+		Assert.Contains(Object.FindObjectsOfType<FlameBox>(), f => f.time > 0f && Vector3.Distance(f.transform.position, new Vector3(-22f, -16f, 0f)) < 0.1f);
+		Assert.True(frame.woodRenderer.gameObject.activeSelf);
+		Run(8f);
+		Assert.Equal(2, frame.gameObject.layer);
+		Assert.NotNull(frame.frameRenderer.sharedMaterial);
+
+		m.Rewind();
+		Assert.Equal(0, frame.gameObject.layer);
+		Assert.Null(frame.frameRenderer.sharedMaterial);
+		Assert.False(frame.woodRenderer.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void TheTripwireLightsItsTorchAtTheStartAndItsDisabledBlastOnceTheCharacterWalksIn()
+	{
+		LevelManager m = Load(6);
+		Assert.Contains(Object.FindObjectsOfType<FlameBox>(), f => f.time < 0f && f.transform.position == new Vector3(-48f, -12f, 0f));
+		CapsuleFireNode blast = Object.FindObjectOfType<CapsuleFireNode>();
+		blast.Activate();
+		Assert.Empty(Object.FindObjectsOfType<FlameCapsule>());
+
+		Drag(new Vector3(300f, 200f, 0f), Fence);
+		Run(8f);
+		Drag(new Vector3(300f, 200f, 0f), Fence);
+		for (int i = 0; i < 360 && !blast.nodeEnabled; i++) Engine.Step(1f / 30f);
+		Assert.True(m.character.transform.position.x > -49f);
+		Assert.Contains(Object.FindObjectsOfType<FlameCapsule>(), f => f.transform.position == new Vector3(-38f, -17f, 0f));
+		Run(8f);
+		Assert.Equal(1, m.currentArea);
+	}
+
+	[Fact]
+	public void AGrenadeBouncesSplitsOnceFromItsSecondHitAndBreaksIntoShardsWhenItEnds()
+	{
+		Load(6);
+		Vector3 a = new Vector3(300f, 200f, 0f), b = Fence;
+		for (int i = 0; i <= 24; i++) { Engine.SetPointer(Vector3.Lerp(a, b, i / 24f), true); Engine.Step(1f / 30f); }
+		Run(1f);
+		Engine.SetPointer(b, false);
+		Engine.Step(1f / 30f);
+		Bullet grenade = Object.FindObjectOfType<Bullet>();
+		Animator animator = grenade.GetComponent<Animator>();
+		float split = 0f;
+		int bullets = 0, shards = 0;
+		bool bounced = false;
+		for (int i = 0; i < 90; i++)
+		{
+			Engine.Step(1f / 30f);
+			BulletBase[] spawned = BulletBase.activeBullets.Where(s => s != grenade).ToArray();
+			if (split == 0f && spawned.Length > 0) split = spawned[0].transform.position.x;
+			bullets = System.Math.Max(bullets, spawned.Count(s => s is Bullet));
+			shards = System.Math.Max(shards, spawned.Count(s => s is BulletPhysics));
+			bounced |= grenade != null && animator.GetCurrentAnimatorStateInfo(0).IsName("Bounce");
+		}
+		// The first zombie in line (x -44) and its ragdoll give the hits: the split comes from there, once.
+		Assert.InRange(split, -46f, -43f);
+		Assert.Equal(2, bullets);
+		Assert.Equal(3, shards);
+		Assert.True(bounced);
+	}
+
 	[Fact]
 	public void BonusPrizesGoToTheGoalTheirSelectionPicks()
 	{
