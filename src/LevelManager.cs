@@ -781,7 +781,7 @@ public class LevelManager : MonoBehaviour
 		float completionRewind = countRewind / neededRewind;
 		// The last argument packs area and point index as area*10 + pointIndex, so area 3 at point
 		// 2 gives 32. This assumes pointIndex stays below 10.
-		SZ3Analytics.RewindEvent(_levelIndex + 1, currentArea, completionRewind, _TEMP_Progress.progress.unlockedRewind, currentArea * 10 + pathPoints[currentArea].pointIndex);
+		SZ3Analytics.RewindEvent(_levelIndex + 1, currentArea, completionRewind, !_TEMP_Progress.progress.unlockedRewind, currentArea * 10 + pathPoints[currentArea].pointIndex);
 		_TEMP_Progress.progress.UseRewind();
 
 		// When the rewound turn started in another area, the character and camera go back first

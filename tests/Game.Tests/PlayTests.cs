@@ -132,7 +132,7 @@ public class PlayTests : GameTest
 	}
 
 	// The level played in this process (seeded), without the menu: aimed and fired by pointer input.
-	static LevelManager Play()
+	internal static LevelManager Play()
 	{
 		UnityEngine.Random.seed = 3;
 		Engine.RegisterScene("game", () => { GameScene.Build(); UnityEngine.Object.DestroyImmediate(UnityEngine.Object.FindObjectOfType<LevelInit>().gameObject); });
@@ -144,7 +144,7 @@ public class PlayTests : GameTest
 		return m;
 	}
 
-	static void Shoot(Vector3 to)
+	internal static void Shoot(Vector3 to)
 	{
 		for (int i = 0; i < 40; i++)
 		{

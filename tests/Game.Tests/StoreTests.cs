@@ -132,12 +132,14 @@ public class StoreTests : GameTest, IDisposable
 		SZ3Analytics.FinishLevelEvent(3, false, 1f, 1f, 1f, 0, 0, 5f, 0);
 		SZ3Analytics.AddWinEvent(3, 2, 7, 1.3f, 1, 0, 2, 12);
 		SZ3Analytics.ContinueEvent(4, 0.254f, true, 10);
-		SZ3Analytics.RewindEvent(5, 1, 0.5f, false, 12);
+		LevelManager level = PlayTests.Play();
+		PlayTests.Shoot(new Vector3(130f, 600f, 0f));
+		level.Rewind();
 		Assert.Contains("Flurry event: played_level [level_index, 3], [foo_95, true], [completion, 88], [unbiased_completion, 50], [result, lost], [continues, 1], [rewinds, 2], [time, 30], [path, 1201]", _log);
 		Assert.Contains(_log, l => l.StartsWith("UnityAnalytics.CustomEvent played_level {level_index=3,") && l.EndsWith("result=quit, continues=0, rewinds=0, time=5, path=0, version=1}"));
 		Assert.Contains("Flurry event: won_level [level_index, 3], [foo_95Factor, 3.5], [attempts, 7], [completion, 130], [continues, 1], [rewinds, 0], [stars, 2], [path, 12]", _log);
 		Assert.Contains("Flurry event: use_continue [level_index, 4], [completion, 25], [tutorial, true], [path, 10]", _log);
-		Assert.Contains("UnityAnalytics.CustomEvent use_rewind {level_index=5, shot=1, pathPoint=12, completion=50, tutorial=false, version=1}", _log);
+		Assert.Contains("UnityAnalytics.CustomEvent use_rewind {level_index=1, shot=0, pathPoint=0, completion=0, tutorial=true, version=1}", _log);
 	}
 
 	// The services the menu starts, without the menu (whose level updater would keep this test's folder).
