@@ -20,7 +20,7 @@ public static class Program
 		int s = Array.IndexOf(args, "--scene");
 		Application.LoadLevel(s >= 0 && s + 1 < args.Length ? args[s + 1] : "menu");
 		Frames(1f);
-		Say("ready: click PATH, touch X Y, drag X1 Y1 X2 Y2, wait SECONDS, back, show, quit");
+		Say("ready: click PATH, touch X Y, drag X1 Y1 X2 Y2, wait SECONDS, show, quit");
 		string line;
 		while (!Engine.quit && (line = Console.ReadLine()) != null)
 		{
@@ -74,10 +74,9 @@ public static class Program
 				Frames(1f);
 				break;
 			case "wait": Frames(Number(w, 1)); Say("waited " + w[1] + " s"); break;
-			case "back": Engine.PressKey(KeyCode.Escape); Engine.Step(Frame); Say("pressed back"); break;
 			case "show": Show(); break;
 			case "quit": return false;
-			default: Say("unknown command '" + c + "' (click, touch, drag, wait, back, show, quit)"); break;
+			default: Say("unknown command '" + c + "' (click, touch, drag, wait, show, quit)"); break;
 		}
 		return true;
 	}

@@ -68,16 +68,6 @@ namespace Amazon.CognitoSync.SyncManager
 			LocalRecord = localRecord;
 		}
 
-		public Record ResolveWithRemoteRecord()
-		{
-			return RemoteRecord;
-		}
-
-		public Record ResolveWithLocalRecord()
-		{
-			return ResolveWithValue(LocalRecord.Value);
-		}
-
 		public Record ResolveWithValue(string value)
 		{
 			return new Record(Key, value, RemoteRecord.SyncCount, DateTime.UtcNow, true);

@@ -8,8 +8,6 @@ namespace Amazon.DynamoDBv2.Model
 	{
 		public string S { get; set; }
 		public string N { get; set; }
-		public List<string> SS { get; set; }
-		public List<string> NS { get; set; }
 		public List<AttributeValue> L { get; set; }
 		public Dictionary<string, AttributeValue> M { get; set; }
 	}

@@ -32,7 +32,6 @@ namespace UnityEngine
 			if (i >= 0) _scenes[i] = new KeyValuePair<string, Action>(name, build); else _scenes.Add(new KeyValuePair<string, Action>(name, build));
 		}
 		public static void SetPointer(Vector3 screenPos, bool down) => Input.SetPointer(screenPos, down);
-		public static void PressKey(KeyCode key) => Input._pendingKeys.Add(key);
 		public static void Pause(bool paused) { foreach (Component c in _components.ToArray()) if (c._live) Message(c, "OnApplicationPause", paused, true); }
 		public static void Run(float seconds) { for (float t = 0; t < seconds - 1e-4f; t += 1f / 30f) Step(1f / 30f); }
 
@@ -423,7 +422,6 @@ namespace UnityEngine
 		public static float deltaTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
 		public static float time => (float)_time;
-		public static float unscaledTime => (float)_unscaled;
 		public static float realtimeSinceStartup => (float)_unscaled;
 		public static int frameCount { get; private set; }
 		public static float timeScale = 1f, fixedDeltaTime = 0.02f;

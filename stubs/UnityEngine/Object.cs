@@ -16,7 +16,6 @@ namespace UnityEngine
 		string _name = "";
 
 		public virtual string name { get => _name; set => _name = value; }
-		public int GetInstanceID() => _id;
 		public override int GetHashCode() => _id;
 		public override bool Equals(object o) => o == null ? _destroyed : ReferenceEquals(this, o);
 		public override string ToString() => name + " (" + GetType().FullName + ")";
@@ -159,9 +158,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-		public static GameObject FindGameObjectWithTag(string tag) { GameObject[] a = FindGameObjectsWithTag(tag); return a.Length > 0 ? a[0] : null; }
-		public static GameObject[] FindGameObjectsWithTag(string tag) => Engine._objects.FindAll(g => g.activeInHierarchy && g.tag == tag).ToArray();
 	}
 
 	public class Component : Object
@@ -196,13 +192,11 @@ namespace UnityEngine
 	{
 		bool _enabled = true;
 		public bool enabled { get { return _enabled; } set { if (_enabled == value) return; _enabled = value; Engine.Refresh(this); } }
-		public bool isActiveAndEnabled => _enabled && _gameObject != null && _gameObject.activeInHierarchy;
 		internal override bool _on => _enabled;
 	}
 
 	public class MonoBehaviour : Behaviour
 	{
-		public static void print(object message) => Debug.Log(message);
 		public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine, null);
 		public Coroutine StartCoroutine(string method) => StartCoroutine(method, null);
 		public Coroutine StartCoroutine(string method, object value)
@@ -216,7 +210,6 @@ namespace UnityEngine
 		public void StopCoroutine(string method) => Engine.StopCoroutines(this, c => c._method == method);
 		public void StopAllCoroutines() => Engine.StopCoroutines(this, c => true);
 		public void Invoke(string method, float time) => Engine.AddInvoke(this, method, time, -1f);
-		public void InvokeRepeating(string method, float time, float rate) => Engine.AddInvoke(this, method, time, rate);
 		public void CancelInvoke() => Engine._invokes.RemoveAll(i => i.owner == this);
 		public void CancelInvoke(string method) => Engine._invokes.RemoveAll(i => i.owner == this && i.method == method);
 		public bool IsInvoking() => Engine._invokes.Exists(i => i.owner == this);
@@ -247,21 +240,4 @@ namespace UnityEngine
 		public RequireComponent(Type a, Type b, Type c) { m_Type0 = a; m_Type1 = b; m_Type2 = c; }
 	}
 	public sealed class ExecuteInEditMode : Attribute { }
-	public sealed class DisallowMultipleComponent : Attribute { }
-	public sealed class SelectionBase : Attribute { }
-	public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menu) { } public AddComponentMenu(string menu, int order) { } }
-	public sealed class ContextMenu : Attribute { public ContextMenu(string name) { } }
-	public class PropertyAttribute : Attribute { }
-	public sealed class RangeAttribute : PropertyAttribute { public readonly float min, max; public RangeAttribute(float min, float max) { this.min = min; this.max = max; } }
-	public sealed class HeaderAttribute : PropertyAttribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
-	public sealed class TooltipAttribute : PropertyAttribute { public readonly string tooltip; public TooltipAttribute(string tooltip) { this.tooltip = tooltip; } }
-	public sealed class SpaceAttribute : PropertyAttribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
-	public sealed class TextAreaAttribute : PropertyAttribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
-	public sealed class MultilineAttribute : PropertyAttribute { public MultilineAttribute() { } public MultilineAttribute(int lines) { } }
-}
-
-namespace UnityEngine.Serialization
-{
-	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-	public sealed class FormerlySerializedAsAttribute : System.Attribute { public FormerlySerializedAsAttribute(string oldName) { } }
 }

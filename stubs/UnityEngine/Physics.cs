@@ -5,8 +5,6 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
 	public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
-	[Flags] public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126 }
-
 
 	public class Collider : Component
 	{
@@ -95,26 +93,16 @@ namespace UnityEngine
 
 	public struct LayerMask
 	{
-		static readonly string[] _names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
 		int _mask;
 		public int value { get => _mask; set => _mask = value; }
 		public static implicit operator int(LayerMask m) => m._mask;
 		public static implicit operator LayerMask(int i) => new LayerMask { _mask = i };
-		public static int NameToLayer(string name)
-		{
-			int i = Array.IndexOf(_names, name);
-			if (i >= 0 && name.Length > 0) return i;
-			return name.StartsWith("Layer") && int.TryParse(name.Substring(5), out i) && i >= 0 && i < 32 ? i : -1;
-		}
-		public static string LayerToName(int layer) => layer >= 0 && layer < _names.Length ? _names[layer] : layer >= 0 && layer < 32 ? "Layer" + layer : "";
-		public static int GetMask(params string[] names) { int m = 0; foreach (string n in names) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; } return m; }
 	}
 
 	public static class Physics
 	{
-		public const int DefaultRaycastLayers = ~4, AllLayers = ~0, IgnoreRaycastLayer = 4;
+		public const int DefaultRaycastLayers = ~4, AllLayers = ~0;
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
-		public static bool queriesHitTriggers = true;
 
 		static IEnumerable<Collider> Colliders(int mask)
 		{
@@ -170,10 +158,8 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity, angularVelocity, centerOfMass;
-		public bool isKinematic, detectCollisions = true, useGravity = true, freezeRotation;
-		public float mass = 1f, drag, angularDrag = 0.05f;
-		public RigidbodyConstraints constraints;
-		bool _sleeping;
+		public bool isKinematic, detectCollisions = true;
+		public float mass = 1f, drag;
 		public Vector3 position { get => transform.position; set => transform.position = value; }
 		public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
 		public Vector3 worldCenterOfMass => transform.TransformPoint(centerOfMass);
@@ -188,7 +174,7 @@ namespace UnityEngine
 			}
 		}
 		public void AddForce(Vector3 f) => AddForce(f, ForceMode.Force);
-		public void AddForce(Vector3 f, ForceMode mode) { if (!isKinematic) { velocity += Delta(f, mode, mass); _sleeping = false; } }
+		public void AddForce(Vector3 f, ForceMode mode) { if (!isKinematic) velocity += Delta(f, mode, mass); }
 		public void AddTorque(Vector3 t) => AddTorque(t, ForceMode.Force);
 		public void AddTorque(Vector3 t, ForceMode mode) { if (!isKinematic) angularVelocity += Delta(t, mode, mass); }
 		public void AddForceAtPosition(Vector3 f, Vector3 p) => AddForceAtPosition(f, p, ForceMode.Force);
@@ -197,24 +183,12 @@ namespace UnityEngine
 			AddForce(f, mode);
 			AddTorque(Vector3.Cross(p - worldCenterOfMass, f), mode);
 		}
-		public void MovePosition(Vector3 p) => position = p;
-		public void MoveRotation(Quaternion q) => rotation = q;
-		public void WakeUp() => _sleeping = false;
-		public void Sleep() { _sleeping = true; velocity = angularVelocity = Vector3.zero; }
-		public bool IsSleeping() => _sleeping;
-	}
-
-	public struct ContactPoint
-	{
-		public Vector3 point, normal;
-		public Collider thisCollider, otherCollider;
+		public void WakeUp() { }
 	}
 
 	public class Collision
 	{
 		public Collider collider;
-		public Vector3 relativeVelocity;
-		public ContactPoint[] contacts = new ContactPoint[0];
 		public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
 		public GameObject gameObject => collider != null ? collider.gameObject : null;
 		public Transform transform => collider != null ? collider.transform : null;

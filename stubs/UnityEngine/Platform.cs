@@ -8,11 +8,8 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17 }
-	public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
 	public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5, Landscape = 3 }
 	public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
-	public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, Menu = 319, Mouse0 = 323, Mouse1 = 324, Mouse2 = 325 }
 
 	public static class Application
 	{
@@ -26,16 +23,9 @@ namespace UnityEngine
 				return d;
 			}
 		}
-		public static string dataPath => AppContext.BaseDirectory.TrimEnd('/', '\\');
 		public static bool genuine => false;
-		public static bool genuineCheckAvailable => true;
-		public static RuntimePlatform platform => RuntimePlatform.Android;
-		public static bool isEditor => false;
-		public static bool isMobilePlatform => true;
 		public static bool isPlaying => true;
 		public static string version => "1.0";
-		public static string bundleIdentifier => "com.example.game";
-		public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static int loadedLevel => Engine._level;
 		public static string loadedLevelName => Engine._levelName;
 		public static void LoadLevel(string name) => Engine.LoadLevel(name);
@@ -53,7 +43,6 @@ namespace UnityEngine
 	{
 		public static int width => 1280;
 		public static int height => 720;
-		public static float dpi => 320f;
 		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
 	}
 
@@ -69,14 +58,11 @@ namespace UnityEngine
 				return File.ReadAllText(f).Trim();
 			}
 		}
-		public static string deviceModel => "Stand-in Android device";
-		public static string operatingSystem => "Android OS 5.0";
 	}
 
 	public static class Debug
 	{
 		public static void Log(object message, Object context = null) => Engine.Log(message == null ? "Null" : message.ToString());
-		public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
 		public static void LogWarning(object message, Object context = null) => Engine.Log("[warning] " + message);
 		public static void LogError(object message, Object context = null) => Engine.Log("[error] " + message);
 		public static void LogException(Exception e, Object context = null) => Engine.Log("[error] " + e);
@@ -122,9 +108,6 @@ namespace UnityEngine
 		public static float GetFloat(string key, float def) => Get(key, def);
 		public static string GetString(string key) => Get(key, "");
 		public static string GetString(string key, string def) => Get(key, def);
-		public static bool HasKey(string key) => values.ContainsKey(key);
-		public static void DeleteKey(string key) { if (values.Remove(key)) Save(); }
-		public static void DeleteAll() { values.Clear(); Save(); }
 		public static void Save()
 		{
 			StringBuilder b = new StringBuilder();
@@ -150,10 +133,6 @@ namespace UnityEngine
 	{
 		static Vector3 _pos, _prevPos, _pendingPos;
 		static bool _down, _pendingDown, _downEvt, _upEvt, _downFrame, _upFrame;
-		internal static HashSet<KeyCode> _pendingKeys = new HashSet<KeyCode>();
-		static HashSet<KeyCode> _keys = new HashSet<KeyCode>(), _keysUp = new HashSet<KeyCode>();
-		public static bool multiTouchEnabled = true;
-		public static Vector3 acceleration => Vector3.zero;
 		public static Vector3 mousePosition => _pos;
 
 		internal static void SetPointer(Vector3 p, bool down)
@@ -168,15 +147,11 @@ namespace UnityEngine
 			_downFrame = _downEvt; _upFrame = _upEvt; _downEvt = _upEvt = false;
 			if (_downFrame) _prevPos = _pos;
 			_down = _pendingDown;
-			_keysUp = _keys;
-			_keys = new HashSet<KeyCode>(_pendingKeys);
-			_pendingKeys.Clear();
 		}
 		internal static void Reset()
 		{
 			_pos = _prevPos = _pendingPos = Vector3.zero;
 			_down = _pendingDown = _downEvt = _upEvt = _downFrame = _upFrame = false;
-			_pendingKeys.Clear(); _keys.Clear(); _keysUp.Clear();
 		}
 		public static bool GetMouseButton(int b) => b == 0 && (_down || _downFrame);
 		public static bool GetMouseButtonDown(int b) => b == 0 && _downFrame;
@@ -189,9 +164,6 @@ namespace UnityEngine
 			return new Touch { fingerId = 0, tapCount = 1, position = _pos, deltaPosition = _pos - _prevPos, deltaTime = Time.unscaledDeltaTime, phase = ph };
 		}
 		public static Touch[] touches => touchCount == 0 ? new Touch[0] : new[] { GetTouch(0) };
-		public static bool GetKey(KeyCode k) => k == KeyCode.Mouse0 ? GetMouseButton(0) : _keys.Contains(k);
-		public static bool GetKeyDown(KeyCode k) => k == KeyCode.Mouse0 ? GetMouseButtonDown(0) : _keys.Contains(k);
-		public static bool GetKeyUp(KeyCode k) => k == KeyCode.Mouse0 ? GetMouseButtonUp(0) : _keysUp.Contains(k) && !_keys.Contains(k);
 	}
 
 	public class WWW : IDisposable
@@ -232,7 +204,6 @@ namespace UnityEngine
 			finally { _done = true; }
 		}
 
-		public bool isDone => _done;
 		// Frames take no real time here, so a coroutine waiting on a request holds its frame until the request ends.
 		internal bool Finish() { _task.Wait(); return _done; }
 		public float progress => _done ? 1f : 0f;

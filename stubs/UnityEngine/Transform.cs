@@ -42,8 +42,6 @@ namespace UnityEngine
 		public Vector3 TransformPoint(Vector3 p) => localToWorldMatrix.MultiplyPoint3x4(p);
 		public Vector3 InverseTransformPoint(Vector3 p) => worldToLocalMatrix.MultiplyPoint3x4(p);
 		public Vector3 TransformDirection(Vector3 d) => rotation * d;
-		public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
-		public Vector3 TransformVector(Vector3 v) => localToWorldMatrix.MultiplyVector(v);
 
 		public void Translate(Vector3 v, Space space = Space.Self) => position += space == Space.World ? v : TransformDirection(v);
 		public void Translate(float x, float y, float z, Space space = Space.Self) => Translate(new Vector3(x, y, z), space);
@@ -54,12 +52,6 @@ namespace UnityEngine
 		}
 		public void Rotate(float x, float y, float z, Space space = Space.Self) => Rotate(new Vector3(x, y, z), space);
 		public void Rotate(Vector3 axis, float angle, Space space = Space.Self) => rotation = space == Space.Self ? rotation * Quaternion.AngleAxis(angle, axis) : Quaternion.AngleAxis(angle, axis) * rotation;
-		public void RotateAround(Vector3 point, Vector3 axis, float angle)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			position = point + q * (position - point);
-			rotation = q * rotation;
-		}
 		public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
 		public void LookAt(Vector3 p) => LookAt(p, Vector3.up);
 		public void LookAt(Vector3 p, Vector3 worldUp) { Vector3 d = p - position; if (d != Vector3.zero) rotation = Quaternion.LookRotation(d, worldUp); }
@@ -87,17 +79,7 @@ namespace UnityEngine
 		public int childCount => _children.Count;
 		public Transform GetChild(int i) => _children[i];
 		public IEnumerator GetEnumerator() => _children.ToArray().GetEnumerator();
-		public void DetachChildren() { foreach (Transform c in _children.ToArray()) c.SetParent(null, true); }
 		public int GetSiblingIndex() => _parent == null ? Engine._objects.FindAll(g => g.transform._parent == null).IndexOf(gameObject) : _parent._children.IndexOf(this);
-		public void SetSiblingIndex(int i)
-		{
-			if (_parent == null) return;
-			_parent._children.Remove(this);
-			_parent._children.Insert(Mathf.Clamp(i, 0, _parent._children.Count), this);
-		}
-		public void SetAsFirstSibling() => SetSiblingIndex(0);
-		public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t._parent) if (t == p) return true; return false; }
 		public Transform Find(string path)
 		{
 			Transform t = this;
@@ -142,17 +124,6 @@ namespace UnityEngine
 		{
 			get { return anchoredPosition + Vector2.Scale(sizeDelta, Vector2.one - pivot); }
 			set { Vector2 d = value - offsetMax; sizeDelta += d; anchoredPosition += Vector2.Scale(d, pivot); }
-		}
-		public void GetLocalCorners(Vector3[] c)
-		{
-			Rect r = rect;
-			c[0] = new Vector3(r.xMin, r.yMin); c[1] = new Vector3(r.xMin, r.yMax); c[2] = new Vector3(r.xMax, r.yMax); c[3] = new Vector3(r.xMax, r.yMin);
-		}
-		public void GetWorldCorners(Vector3[] c)
-		{
-			GetLocalCorners(c);
-			Matrix4x4 m = localToWorldMatrix;
-			for (int i = 0; i < 4; i++) c[i] = m.MultiplyPoint3x4(c[i]);
 		}
 	}
 }

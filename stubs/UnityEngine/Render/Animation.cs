@@ -27,9 +27,7 @@ namespace UnityEngine
 	public class AnimationClip : Object
 	{
 		public float length;
-		public float frameRate = 30f;
 		public WrapMode wrapMode;
-		public bool legacy;
 	}
 
 	public class AnimationState
@@ -58,7 +56,6 @@ namespace UnityEngine
 	public class Animation : Behaviour, IEnumerable
 	{
 		public AnimationClip clip;
-		public bool playAutomatically = true;
 		public WrapMode wrapMode;
 		protected StateTable _states = new StateTable();
 
@@ -85,31 +82,9 @@ namespace UnityEngine
 			get { return states.Values.Any(s => s.enabled); }
 		}
 
-		public bool IsPlaying(string name)
-		{
-			AnimationState s = this[name];
-			return s != null && s.enabled;
-		}
-
 		public void AddClip(AnimationClip clip, string newName)
 		{
 			states[newName] = new AnimationState { name = newName, clip = clip, wrapMode = clip != null ? clip.wrapMode : wrapMode };
-		}
-
-		public void RemoveClip(string clipName)
-		{
-			states.Remove(clipName);
-		}
-
-		public AnimationClip GetClip(string name)
-		{
-			AnimationState s = this[name];
-			return s != null ? s.clip : null;
-		}
-
-		public int GetClipCount()
-		{
-			return states.Count;
 		}
 
 		public bool Play()
@@ -161,9 +136,6 @@ namespace UnityEngine
 		internal int _hash;
 		internal float _normalizedTime;
 
-		public int nameHash { get { return _hash; } }
-		public int shortNameHash { get { return _hash; } }
-		public int fullPathHash { get { return _hash; } }
 		public float normalizedTime { get { return _normalizedTime; } }
 
 		public bool IsName(string name)
@@ -175,13 +147,8 @@ namespace UnityEngine
 	public class Animator : Behaviour
 	{
 		public float speed = 1f;
-		public bool applyRootMotion;
 		protected Table<object> _parameters = new Table<object>();
 		protected Table<AnimatorStateInfo> _layerStates = new Table<AnimatorStateInfo>();
-		protected Vector3[] _ikPositions = new Vector3[4];
-		protected Quaternion[] _ikRotations = new Quaternion[4];
-		protected float[] _ikPositionWeights = new float[4];
-		protected float[] _ikRotationWeights = new float[4];
 		protected Vector3 _lookAtPosition;
 		protected float _lookAtWeight;
 
@@ -244,14 +211,10 @@ namespace UnityEngine
 		public void ResetTrigger(string name) { SetBool(name, false); }
 		public void ResetTrigger(int id) { SetBool(id, false); }
 
-		public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition) { _ikPositions[(int)goal] = goalPosition; }
-		public Vector3 GetIKPosition(AvatarIKGoal goal) { return _ikPositions[(int)goal]; }
-		public void SetIKPositionWeight(AvatarIKGoal goal, float value) { _ikPositionWeights[(int)goal] = value; }
-		public float GetIKPositionWeight(AvatarIKGoal goal) { return _ikPositionWeights[(int)goal]; }
-		public void SetIKRotation(AvatarIKGoal goal, Quaternion goalRotation) { _ikRotations[(int)goal] = goalRotation; }
-		public Quaternion GetIKRotation(AvatarIKGoal goal) { return _ikRotations[(int)goal]; }
-		public void SetIKRotationWeight(AvatarIKGoal goal, float value) { _ikRotationWeights[(int)goal] = value; }
-		public float GetIKRotationWeight(AvatarIKGoal goal) { return _ikRotationWeights[(int)goal]; }
+		public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition) { }
+		public void SetIKPositionWeight(AvatarIKGoal goal, float value) { }
+		public void SetIKRotation(AvatarIKGoal goal, Quaternion goalRotation) { }
+		public void SetIKRotationWeight(AvatarIKGoal goal, float value) { }
 		public void SetLookAtPosition(Vector3 lookAtPosition) { _lookAtPosition = lookAtPosition; }
 		public void SetLookAtWeight(float weight) { _lookAtWeight = weight; }
 		public void SetLookAtWeight(float weight, float bodyWeight, float headWeight = 1f, float eyesWeight = 0f, float clampWeight = 0.5f) { _lookAtWeight = weight; }
@@ -261,27 +224,12 @@ namespace UnityEngine
 	{
 		public bool playOnAwake = true;
 		public bool loop = true;
-		public bool enableEmission = true;
 		public float duration = 5f;
-		public float startDelay;
-		public float startLifetime = 5f;
-		public float startSpeed = 5f;
-		public float startSize = 1f;
-		public float startRotation;
 		public Color startColor = Color.white;
-		public float gravityModifier;
-		public float emissionRate = 10f;
-		public float playbackSpeed = 1f;
 		public float time;
 
 		public bool isPlaying { get; protected set; }
 		public bool isPaused { get; protected set; }
-		public int particleCount { get; protected set; }
-
-		public bool isStopped
-		{
-			get { return !isPlaying && !isPaused; }
-		}
 
 		IEnumerable<ParticleSystem> Systems(bool withChildren)
 		{
@@ -313,16 +261,6 @@ namespace UnityEngine
 				p.isPaused = p.isPlaying || p.isPaused;
 				p.isPlaying = false;
 			}
-		}
-
-		public void Clear(bool withChildren = true)
-		{
-			foreach (ParticleSystem p in Systems(withChildren)) p.particleCount = 0;
-		}
-
-		public void Emit(int count)
-		{
-			particleCount += count;
 		}
 	}
 }

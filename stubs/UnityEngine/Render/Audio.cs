@@ -1,4 +1,4 @@
-// Stand-in for Unity's audio (AudioClip, AudioSource, AudioListener) and joints (Joint, CharacterJoint, FixedJoint): no sound and no physics, values and play state are kept.
+// Stand-in for Unity's audio (AudioClip, AudioSource, AudioListener) and joints (Joint, CharacterJoint): no sound and no physics, values and play state are kept.
 namespace UnityEngine
 {
 	public class AudioClip : Object
@@ -18,24 +18,16 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public bool loop;
-		public bool mute;
 		public bool playOnAwake = true;
-		public bool ignoreListenerVolume;
-		public bool ignoreListenerPause;
 		public float volume = 1f;
 		public float pitch = 1f;
 		public float time;
-		public float spatialBlend;
-		public float panStereo;
-		public int priority = 128;
-		protected bool _paused;
 
 		public bool isPlaying { get; protected set; }
 
 		public void Play()
 		{
 			isPlaying = true;
-			_paused = false;
 			time = 0f;
 		}
 
@@ -56,31 +48,13 @@ namespace UnityEngine
 
 		public void Stop()
 		{
-			isPlaying = _paused = false;
+			isPlaying = false;
 			time = 0f;
 		}
 
 		public void Pause()
 		{
-			_paused = isPlaying;
 			isPlaying = false;
-		}
-
-		public void UnPause()
-		{
-			isPlaying = isPlaying || _paused;
-			_paused = false;
-		}
-
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume = 1f)
-		{
-			GameObject go = new GameObject("One shot audio");
-			go.transform.position = position;
-			AudioSource s = go.AddComponent<AudioSource>();
-			s.clip = clip;
-			s.volume = volume;
-			s.Play();
-			Destroy(go, clip != null ? clip.length : 0f);
 		}
 	}
 
@@ -100,20 +74,10 @@ namespace UnityEngine
 	{
 		public Rigidbody connectedBody;
 		public Vector3 anchor;
-		public Vector3 connectedAnchor;
 		public Vector3 axis = Vector3.right;
-		public bool autoConfigureConnectedAnchor = true;
-		public float breakForce = Mathf.Infinity;
-		public float breakTorque = Mathf.Infinity;
-		public bool enableCollision;
 	}
 
 	public class CharacterJoint : Joint
-	{
-		public Vector3 swingAxis = Vector3.up;
-	}
-
-	public class FixedJoint : Joint
 	{
 	}
 }

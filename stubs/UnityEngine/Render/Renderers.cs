@@ -1,4 +1,4 @@
-// Stand-in for Unity's renderers (Renderer, MeshRenderer, SkinnedMeshRenderer, SpriteRenderer, LineRenderer, TrailRenderer) and MeshFilter: nothing is drawn, values are kept.
+// Stand-in for Unity's renderers (Renderer, MeshRenderer, SkinnedMeshRenderer, LineRenderer) and MeshFilter: nothing is drawn, values are kept.
 using System;
 
 namespace UnityEngine
@@ -9,11 +9,7 @@ namespace UnityEngine
 		protected bool _enabled = true;
 		[SerializeField]
 		protected Material[] _materials = new Material[0];
-		public bool castShadows = true;
-		public bool receiveShadows = true;
 		public int sortingOrder;
-		public int sortingLayerID;
-		public string sortingLayerName = "Default";
 
 		public bool enabled
 		{
@@ -121,8 +117,6 @@ namespace UnityEngine
 	{
 		public Mesh sharedMesh;
 		public Transform[] bones = new Transform[0];
-		public Transform rootBone;
-		public bool updateWhenOffscreen;
 
 		protected override Mesh boundsMesh
 		{
@@ -130,17 +124,8 @@ namespace UnityEngine
 		}
 	}
 
-	public class SpriteRenderer : Renderer
-	{
-		public Sprite sprite;
-		public Color color = Color.white;
-		public bool flipX;
-		public bool flipY;
-	}
-
 	public class LineRenderer : Renderer
 	{
-		public bool useWorldSpace = true;
 		public bool loop;
 		public Color startColor = Color.white;
 		public Color endColor = Color.white;
@@ -181,31 +166,6 @@ namespace UnityEngine
 		{
 			_positions[index] = position;
 		}
-
-		public Vector3 GetPosition(int index)
-		{
-			return _positions[index];
-		}
-
-		public void SetPositions(Vector3[] positions)
-		{
-			_positions = (Vector3[])positions.Clone();
-		}
-
-		public int GetPositions(Vector3[] positions)
-		{
-			int n = Math.Min(positions.Length, _positions.Length);
-			Array.Copy(_positions, positions, n);
-			return n;
-		}
-	}
-
-	public class TrailRenderer : Renderer
-	{
-		public float time = 5f;
-		public float startWidth = 1f;
-		public float endWidth = 1f;
-		public bool autodestruct;
 	}
 
 	public class MeshFilter : Component

@@ -5,15 +5,10 @@ using UnityEngine.UI;
 namespace UnityEngine.EventSystems
 {
 	public interface IEventSystemHandler { }
-	public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
-	public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
-	public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-	public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
 	public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
 	public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
 	public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
 	public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
-	public interface IDropHandler : IEventSystemHandler { void OnDrop(PointerEventData eventData); }
 	public interface IScrollHandler : IEventSystemHandler { void OnScroll(PointerEventData eventData); }
 	public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
 	public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
@@ -29,11 +24,8 @@ namespace UnityEngine.EventSystems
 
 	public class BaseEventData
 	{
-		protected EventSystem _eventSystem;
-
 		public BaseEventData(EventSystem eventSystem)
 		{
-			_eventSystem = eventSystem;
 		}
 
 		public bool used { get; protected set; }
@@ -46,12 +38,6 @@ namespace UnityEngine.EventSystems
 		public void Reset()
 		{
 			used = false;
-		}
-
-		public GameObject selectedObject
-		{
-			get { return _eventSystem != null ? _eventSystem.currentSelectedGameObject : null; }
-			set { if (_eventSystem != null) _eventSystem.SetSelectedGameObject(value, this); }
 		}
 	}
 
@@ -71,21 +57,8 @@ namespace UnityEngine.EventSystems
 		public int pointerId = -1;
 		public Vector2 position;
 		public Vector2 delta;
-		public Vector2 pressPosition;
 		public Vector2 scrollDelta;
-		public float clickTime;
-		public int clickCount;
 		public InputButton button;
-		public bool dragging;
-		public bool eligibleForClick;
-		public GameObject pointerEnter;
-		public GameObject pointerPress;
-		public GameObject pointerDrag;
-
-		public bool IsPointerMoving()
-		{
-			return delta.sqrMagnitude > 0f;
-		}
 	}
 
 	public struct RaycastResult
@@ -118,10 +91,6 @@ namespace UnityEngine.EventSystems
 			}
 			set { _current = value; }
 		}
-
-		public GameObject firstSelectedGameObject;
-		public bool sendNavigationEvents = true;
-		public int pixelDragThreshold = 5;
 
 		public GameObject currentSelectedGameObject { get; protected set; }
 
@@ -194,24 +163,9 @@ namespace UnityEngine.EventSystems
 	{
 		public delegate void EventFunction<T1>(T1 handler, BaseEventData eventData);
 
-		public static T ValidateEventData<T>(BaseEventData data) where T : class
-		{
-			return data as T;
-		}
-
-		public static readonly EventFunction<IPointerEnterHandler> pointerEnterHandler = (h, d) => h.OnPointerEnter(d as PointerEventData);
-		public static readonly EventFunction<IPointerExitHandler> pointerExitHandler = (h, d) => h.OnPointerExit(d as PointerEventData);
-		public static readonly EventFunction<IPointerDownHandler> pointerDownHandler = (h, d) => h.OnPointerDown(d as PointerEventData);
-		public static readonly EventFunction<IPointerUpHandler> pointerUpHandler = (h, d) => h.OnPointerUp(d as PointerEventData);
 		public static readonly EventFunction<IPointerClickHandler> pointerClickHandler = (h, d) => h.OnPointerClick(d as PointerEventData);
-		public static readonly EventFunction<IBeginDragHandler> beginDragHandler = (h, d) => h.OnBeginDrag(d as PointerEventData);
-		public static readonly EventFunction<IDragHandler> dragHandler = (h, d) => h.OnDrag(d as PointerEventData);
-		public static readonly EventFunction<IEndDragHandler> endDragHandler = (h, d) => h.OnEndDrag(d as PointerEventData);
-		public static readonly EventFunction<IDropHandler> dropHandler = (h, d) => h.OnDrop(d as PointerEventData);
-		public static readonly EventFunction<IScrollHandler> scrollHandler = (h, d) => h.OnScroll(d as PointerEventData);
 		public static readonly EventFunction<ISelectHandler> selectHandler = (h, d) => h.OnSelect(d);
 		public static readonly EventFunction<IDeselectHandler> deselectHandler = (h, d) => h.OnDeselect(d);
-		public static readonly EventFunction<ISubmitHandler> submitHandler = (h, d) => h.OnSubmit(d);
 
 		static List<T> Handlers<T>(GameObject target) where T : IEventSystemHandler
 		{
@@ -230,27 +184,6 @@ namespace UnityEngine.EventSystems
 			List<T> list = Handlers<T>(target);
 			foreach (T h in list) functor(h, eventData);
 			return list.Count > 0;
-		}
-
-		public static bool CanHandleEvent<T>(GameObject go) where T : IEventSystemHandler
-		{
-			return Handlers<T>(go).Count > 0;
-		}
-
-		public static GameObject GetEventHandler<T>(GameObject root) where T : IEventSystemHandler
-		{
-			for (Transform t = root != null ? root.transform : null; t != null; t = t.parent)
-			{
-				if (CanHandleEvent<T>(t.gameObject)) return t.gameObject;
-			}
-			return null;
-		}
-
-		public static GameObject ExecuteHierarchy<T>(GameObject root, BaseEventData eventData, EventFunction<T> callbackFunction) where T : IEventSystemHandler
-		{
-			GameObject go = GetEventHandler<T>(root);
-			if (go != null) Execute(go, eventData, callbackFunction);
-			return go;
 		}
 	}
 

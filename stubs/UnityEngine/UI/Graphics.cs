@@ -1,42 +1,11 @@
-// Stand-in for Unity's UI graphics: Canvas, CanvasGroup, Font (UnityEngine) and Graphic, Text, Image, RawImage, Shadow, Outline (UnityEngine.UI); nothing is drawn, values are kept.
+// Stand-in for Unity's UI graphics: Canvas, CanvasGroup (UnityEngine) and Graphic, Text, Image, Shadow, Outline (UnityEngine.UI); nothing is drawn, values are kept.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine
 {
-	public enum RenderMode
-	{
-		ScreenSpaceOverlay,
-		ScreenSpaceCamera,
-		WorldSpace
-	}
-
-	public enum TextAnchor
-	{
-		UpperLeft, UpperCenter, UpperRight,
-		MiddleLeft, MiddleCenter, MiddleRight,
-		LowerLeft, LowerCenter, LowerRight
-	}
-
-	public enum FontStyle
-	{
-		Normal,
-		Bold,
-		Italic,
-		BoldAndItalic
-	}
-
-	public class Font : Object
-	{
-		public int fontSize;
-	}
-
 	public class Canvas : Behaviour
 	{
-		public RenderMode renderMode = RenderMode.ScreenSpaceOverlay;
-		public Camera worldCamera;
 		public int sortingOrder;
-		public float scaleFactor = 1f;
-		public bool overrideSorting;
 	}
 
 	public class CanvasGroup : Behaviour
@@ -110,19 +79,12 @@ namespace UnityEngine.UI
 
 	public class MaskableGraphic : Graphic
 	{
-		public bool maskable = true;
 	}
 
 	public class Text : MaskableGraphic
 	{
 		public string text = "";
-		public Font font;
-		public int fontSize = 14;
-		public FontStyle fontStyle;
-		public TextAnchor alignment;
-		public bool supportRichText = true;
-		public bool resizeTextForBestFit;
-		public float lineSpacing = 1f;	}
+	}
 
 	public class Image : MaskableGraphic
 	{
@@ -137,18 +99,6 @@ namespace UnityEngine.UI
 		public Sprite sprite;
 		public Sprite overrideSprite;
 		public Type type;
-		public bool preserveAspect;
-		public bool fillCenter = true;
-		public bool fillClockwise = true;
-		public int fillOrigin;
-		[SerializeField]
-		protected float _fillAmount = 1f;
-
-		public float fillAmount
-		{
-			get { return _fillAmount; }
-			set { _fillAmount = Mathf.Clamp01(value); }
-		}
 
 		public override Texture mainTexture
 		{
@@ -156,22 +106,9 @@ namespace UnityEngine.UI
 		}
 	}
 
-	public class RawImage : MaskableGraphic
-	{
-		public Texture texture;
-		public Rect uvRect = new Rect(0f, 0f, 1f, 1f);
-
-		public override Texture mainTexture
-		{
-			get { return texture; }
-		}
-	}
-
 	public class Shadow : UIBehaviour
 	{
 		public Color effectColor = new Color(0f, 0f, 0f, 0.5f);
-		public Vector2 effectDistance = new Vector2(1f, -1f);
-		public bool useGraphicAlpha = true;
 	}
 
 	public class Outline : Shadow

@@ -62,18 +62,10 @@ namespace UnityEngine.UI
 
 	public class Toggle : Selectable, IPointerClickHandler, ISubmitHandler
 	{
-		public enum ToggleTransition
-		{
-			None,
-			Fade
-		}
-
 		[System.Serializable] public class ToggleEvent : UnityEvent<bool>
 		{
 		}
 
-		public ToggleTransition toggleTransition = ToggleTransition.Fade;
-		public Graphic graphic;
 		public ToggleEvent onValueChanged = new ToggleEvent();
 		[SerializeField]
 		protected ToggleGroup _group;
@@ -133,16 +125,6 @@ namespace UnityEngine.UI
 			return FindObjectsOfType<Toggle>().Where(t => t.group == this && t.IsActive()).ToList();
 		}
 
-		public void RegisterToggle(Toggle toggle)
-		{
-			if (toggle.group != this) toggle.group = this;
-		}
-
-		public void UnregisterToggle(Toggle toggle)
-		{
-			if (toggle.group == this) toggle.group = null;
-		}
-
 		public void NotifyToggleOn(Toggle toggle)
 		{
 			foreach (Toggle t in Members())
@@ -154,19 +136,6 @@ namespace UnityEngine.UI
 		public bool AnyTogglesOn()
 		{
 			return Members().Any(t => t.isOn);
-		}
-
-		public IEnumerable<Toggle> ActiveToggles()
-		{
-			return Members().Where(t => t.isOn);
-		}
-
-		public void SetAllTogglesOff()
-		{
-			bool old = allowSwitchOff;
-			allowSwitchOff = true;
-			foreach (Toggle t in Members()) t.isOn = false;
-			allowSwitchOff = old;
 		}
 	}
 
@@ -188,9 +157,6 @@ namespace UnityEngine.UI
 		public bool horizontal = true;
 		public bool vertical = true;
 		public MovementType movementType = MovementType.Elastic;
-		public float elasticity = 0.1f;
-		public bool inertia = true;
-		public float decelerationRate = 0.135f;
 		public float scrollSensitivity = 1f;
 		public ScrollRectEvent onValueChanged = new ScrollRectEvent();
 
@@ -207,21 +173,10 @@ namespace UnityEngine.UI
 			set { SetNormalized(0, value); }
 		}
 
-		public float verticalNormalizedPosition
-		{
-			get { return GetNormalized(1); }
-			set { SetNormalized(1, value); }
-		}
-
 		public Vector2 normalizedPosition
 		{
 			get { return new Vector2(GetNormalized(0), GetNormalized(1)); }
 			set { SetNormalized(0, value.x); SetNormalized(1, value.y); }
-		}
-
-		public void StopMovement()
-		{
-			velocity = Vector2.zero;
 		}
 
 		static float Axis(Vector3 v, int axis)
@@ -314,7 +269,6 @@ namespace UnityEngine.UI
 		}
 
 		public Text textComponent;
-		public Graphic placeholder;
 		public int characterLimit;
 		public SubmitEvent onEndEdit = new SubmitEvent();
 		public OnChangeEvent onValueChange = new OnChangeEvent();

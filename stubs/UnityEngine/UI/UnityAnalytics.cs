@@ -44,11 +44,5 @@ namespace UnityEngine.Cloud.Analytics
 			Debug.Log("UnityAnalytics.Transaction " + productId + " " + amount + " " + currency + (receiptPurchaseData == null ? "" : " receipt=" + receiptPurchaseData + " signature=" + signature));
 			return _appId == null ? AnalyticsResult.NotInitialized : AnalyticsResult.Ok;
 		}
-
-		public static AnalyticsResult SetUserId(string userId)
-		{
-			Debug.Log("UnityAnalytics.SetUserId " + userId);
-			return AnalyticsResult.Ok;
-		}
 	}
 }

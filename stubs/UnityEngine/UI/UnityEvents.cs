@@ -28,16 +28,6 @@ namespace UnityEngine.Events
 			listeners.Remove(d);
 		}
 
-		public void RemoveAllListeners()
-		{
-			listeners.Clear();
-		}
-
-		public int GetPersistentEventCount()
-		{
-			return 0;
-		}
-
 		protected Delegate[] Snapshot()
 		{
 			return listeners.ToArray();
