@@ -24,7 +24,12 @@ public class AnimateShownHiddenBackground : AnimateShownHiddenText
 	{
 		var scale = _transform.localScale;
 		_transform.localScale = Vector3.one;
-		background.FitToBounds(textMesh.GetComponent<Renderer>().bounds, true);
+		// A UI text has no renderer, so its bounds are the corners of its rect in world space.
+		var textTransform = textMesh.transform;
+		var rect = (textTransform as RectTransform).rect;
+		var bounds = new Bounds(textTransform.TransformPoint(rect.min), Vector3.zero);
+		bounds.Encapsulate(textTransform.TransformPoint(rect.max));
+		background.FitToBounds(bounds, true);
 		_transform.localScale = scale;
 	}
 }

@@ -42,7 +42,7 @@ public class AnimateShownHiddenColor : MonoBehaviour
 		_material = materialRenderer.material;
 		_defaultValue = _material.GetColor(colorParameter);
 
-		shown = defaultHidden;
+		shown = !defaultHidden;
 		if (defaultHidden) {
 			_material.SetColor(colorParameter, hiddenValue);
 		}

@@ -43,7 +43,7 @@ public class AnimateShownHiddenFade : MonoBehaviour
 		_defaultValue = _material.GetFloat(fadeParameter);
 
 		// When defaultHidden is set, the material starts at hiddenValue.
-		shown = defaultHidden;
+		shown = !defaultHidden;
 		if (defaultHidden) {
 			_material.SetFloat(fadeParameter, hiddenValue);
 		}

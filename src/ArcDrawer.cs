@@ -35,12 +35,13 @@ public class ArcDrawer
 		var triangles = new int[(_vertices.Length - 2) * 3];
 		for (int i = 0; i < segments - 1; ++i) {
 			var offset = i * 6;
-			triangles[offset] = i;
-			triangles[offset + 1] = i + 2;
-			triangles[offset + 2] = i + 1;
-			triangles[offset + 3] = i + 1;
-			triangles[offset + 4] = i + 2;
-			triangles[offset + 5] = i + 3;
+			var v = i * 2;
+			triangles[offset] = v;
+			triangles[offset + 1] = v + 2;
+			triangles[offset + 2] = v + 1;
+			triangles[offset + 3] = v + 1;
+			triangles[offset + 4] = v + 2;
+			triangles[offset + 5] = v + 3;
 		}
 		_mesh.triangles = triangles;
 
@@ -82,12 +83,12 @@ public class ArcDrawer
 
 	/// <summary>
 	/// Segments from finalIndex onward collapse onto the last set pair, so the rest of the ribbon
-	/// has zero area and is not drawn.
+	/// has zero area and is not drawn. With no pair set yet (finalIndex 0) nothing collapses.
 	/// </summary>
 	public void ApplySegmentChanges(int finalIndex)
 	{
 		int offset = finalIndex * 2;
-		if (offset >= _vertices.Length || offset < 0) {
+		if (offset >= _vertices.Length || offset < 2) {
 			Debug.Log(offset);
 		}
 		else {

@@ -45,6 +45,7 @@ public class BoxFireNode : ConstructNode
     }
 
     _flame.Free();
+    _flame = null;
   }
 
   protected override void OnActivated ()

@@ -42,11 +42,10 @@ public class CameraBreathe : MonoBehaviour
 		swayPercent = EaseInOut(swayPercent);
 		breathePercent = EaseInOut(breathePercent);
 
-		var pos = _transform.position;
+		var pos = _transform.localPosition;
 		pos.x = Mathf.Lerp(-swayDistance, swayDistance, swayPercent) * multiplier;
 		pos.y = Mathf.Lerp(-breatheDistance, breatheDistance, breathePercent) * multiplier;
-		// The position is built from the world position but written as a local position, and X and
-		// Y are replaced outright.
+		// X and Y are replaced outright; the local Z stays.
 		_transform.localPosition = pos;
 	}
 

@@ -109,7 +109,7 @@ public class CharacterAnimation : MonoBehaviour
     {
         weapon.UpdateIK();
         animator.SetLookAtPosition(targetLookPoint);
-        animator.SetLookAtWeight(targetLookValue);
+        animator.SetLookAtWeight(lookWeight);
     }
 
     protected void Update()

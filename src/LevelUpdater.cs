@@ -76,6 +76,7 @@ public class LevelUpdater
 			if(v != fileVersion)
 			{
 				Debug.LogWarning("Incorrect version");
+				OnLoadLevelDataFailed();
 				return; // don't cache if version doesn't match
 			}
 			

@@ -130,14 +130,13 @@ public class ObfuscatedSyncFile : SaveFile
       return returnDefault;
     }
     
-    // float.Parse and float.ToString use the current culture, so a value saved under one locale
-    // may not parse under another.
-    return float.Parse(str);
+    // Stored in the invariant culture, so a value saved under one locale reads the same under another.
+    return float.Parse(str, System.Globalization.CultureInfo.InvariantCulture);
   }
   
   public override void SetFloat(string key, float val)
   {
-    _dataSet.Put(key, val.ToString());
+    _dataSet.Put(key, val.ToString(System.Globalization.CultureInfo.InvariantCulture));
   }
   
   public override uint GetUInt(string key, uint returnDefault = 0)

@@ -452,7 +452,10 @@ public class SZ3Facebook
 		{
 			_TEMP_Progress.energy.Give();
 		}
-		SendLife(request.senderId);
+		else
+		{
+			SendLife(request.senderId);
+		}
 		OnDeleteRequest(request, result);
 	}
 	protected static void OnDeleteRequest(SZ3FacebookRequest request, FBResult result)

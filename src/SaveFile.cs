@@ -97,12 +97,12 @@ public class SaveFile
 	public virtual float GetFloat(string key, float returnDefault = 0)
 	{
 		string str = GetString(key);
-		return str == null ? returnDefault : float.Parse(str);
+		return str == null ? returnDefault : float.Parse(str, System.Globalization.CultureInfo.InvariantCulture);
 	}
 
 	public virtual void SetFloat(string key, float val)
 	{
-		SetString(key, val.ToString());
+		SetString(key, val.ToString(System.Globalization.CultureInfo.InvariantCulture));
 	}
 
 	public virtual uint GetUInt(string key, uint returnDefault = 0)

@@ -37,6 +37,15 @@ public class UIFacebookUser : MonoBehaviour
 		}
 	}
 
+	// A destroyed view stops listening, so later refreshes of its user never reach it.
+	protected void OnDestroy()
+	{
+		if(_user != null)
+		{
+			_user.onRefresh -= Refresh;
+		}
+	}
+
 	protected void Refresh()
 	{
 		if(_user == null)

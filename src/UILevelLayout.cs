@@ -60,9 +60,10 @@ public class LevelPathSegment
 
     /// <summary>
     /// A gate whose level equals start plus the current level offset takes the point before that
-    /// level, so gates and levels alternate along the path.
+    /// level, so gates and levels alternate along the path. Returns how many LEVEL points were
+    /// placed.
     /// </summary>
-    public void CreatePoints(Transform t, List<GateInfo> gates, int count, int start)
+    public int CreatePoints(Transform t, List<GateInfo> gates, int count, int start)
     {
         Vector2[] l = path.PlacePoints(count);
 
@@ -77,17 +78,26 @@ public class LevelPathSegment
                 if(g.level == start + index)
                 {
                     points[i] = new LevelPathSegmentPoint(t.InverseTransformPoint(l[i]), LevelPathSegmentPointType.GATE);
-                    // Skipping a point for the gate needs one more placed point than levels;
-                    // otherwise i runs past the array end.
                     ++i;
+                    // Placed once, so the next segment, starting at the same level, does not place
+                    // it again.
+                    gates.Remove(g);
 
                     break;
                 }
             }
 
+            // A gate on the segment's last point leaves its level to the next segment.
+            if(i == points.Length)
+            {
+                break;
+            }
+
             points[i] = new LevelPathSegmentPoint(t.InverseTransformPoint(l[i]), LevelPathSegmentPointType.LEVEL);
             ++index;
         }
+
+        return index;
     }
 
     public void MovePoint(Transform t, int ind, Vector2 pos)
@@ -175,6 +185,7 @@ public class UILevelLayout: MonoBehaviour
         }
 
         int countRemaining = totalPoints;
+        int level = startLevel;
         // Spacing spreads points evenly across the total length with a point at each end;
         // totalPoints of 1 divides by zero.
         float spacing = length / (totalPoints - 1.0f);
@@ -185,12 +196,12 @@ public class UILevelLayout: MonoBehaviour
         {
             int count = Mathf.RoundToInt(segments[i].length / spacing);
 
-            segments[i].CreatePoints(t, gates, count, totalPoints - countRemaining);
+            level += segments[i].CreatePoints(t, gates, count, level);
 
             countRemaining -= count;
         }
 
-        segments[segments.Length - 1].CreatePoints(t, gates, countRemaining, totalPoints - countRemaining);
+        segments[segments.Length - 1].CreatePoints(t, gates, countRemaining, level);
     }
 
     public void FindSegments()

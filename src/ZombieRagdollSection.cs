@@ -76,11 +76,14 @@ public class ZombieRagdollSection : MonoBehaviour
 	{
 		_defaultMaterial = skinnedRenderer.sharedMaterial;
 		_burnMaterial = bM;
-		// A new material is made for each section on every Initialize call.
-		_transitionMaterial = new Material(Shader.Find("Hidden/Burn_Transition"));
-		_transitionMaterial.SetTexture("_MainTex", skinnedRenderer.material.mainTexture);
-		_transitionMaterial.SetTexture("_SecondTex", _burnMaterial.mainTexture);
-		_transitionMaterial.SetColor("_Color", skinnedRenderer.material.color);
+		// The transition material is made once for each section and kept across activations.
+		if (_transitionMaterial == null)
+		{
+			_transitionMaterial = new Material(Shader.Find("Hidden/Burn_Transition"));
+			_transitionMaterial.SetTexture("_MainTex", skinnedRenderer.material.mainTexture);
+			_transitionMaterial.SetTexture("_SecondTex", _burnMaterial.mainTexture);
+			_transitionMaterial.SetColor("_Color", skinnedRenderer.material.color);
+		}
 
 
 		for (int i = 0; i < ragdollJoints.Length; ++i)
@@ -188,7 +191,7 @@ public class ZombieRagdollSection : MonoBehaviour
 						BloodMist.CreateBlood(attachedTransform, Vector3.zero);
 						attachedTransform.parent = attachedTransformParent;
 					}
-					break;
+					continue;
 				}
 			}
 		}
@@ -212,7 +215,7 @@ public class ZombieRagdollSection : MonoBehaviour
 
 	public void Hit(Vector3 force)
 	{
-		if (attachedJoint && Random.Range(0, detachOdds) == 0)
+		if (attachedJoint && detachOdds > 0 && Random.Range(0, detachOdds) == 0)
 		{
 			attachedJoint.connectedBody.AddForceAtPosition(force, _hitPoint, ForceMode.VelocityChange);
 			Destroy(attachedJoint);

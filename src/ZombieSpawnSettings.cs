@@ -44,7 +44,7 @@ public class ZombieSpawnSettings : SpawnSettings
 			total += spawns.SegmentSpawnCount(spawns.segmentCount - 3)*4;
 			total += spawns.SegmentSpawnCount(spawns.segmentCount - 2)*3;
 			total += spawns.SegmentSpawnCount(spawns.segmentCount - 1)*2;
-			for (int i = 0; i < spawns.segmentCount - 3; ++i)
+			for (int i = 2; i < spawns.segmentCount - 3; ++i)
 			{
 				total += spawns.SegmentSpawnCount(i)*3;
 			}

@@ -91,7 +91,7 @@ public class FacebookTests : GameTest
 		Assert.Contains("text Persistent/Energy/Count \"4\"", shows[3]);
 		Assert.Contains("text Persistent/Energy/Count \"5\"", shows[4]);
 		Assert.Contains("NoMessages", shows[4]);
-		Assert.Equal(new[] { "3:0", "2:0" }, Requests().Select(Sent));
+		Assert.Equal(new[] { "3:0" }, Requests().Select(Sent));
 	}
 
 	[Fact]
@@ -148,6 +148,9 @@ public class FacebookTests : GameTest
 	[Fact]
 	public void LevelScoresKeepTheBestOfPlayedAndServerScoresAndSaveThem()
 	{
+		// Saved on a device set to German and read after it is set to English.
+		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
 		LevelInfo[] levels = { new LevelInfo("A", 1, 1, 1.25f, null, null, null, null, null), new LevelInfo("B", 2, 1, 1.25f, null, null, null, null, null) };
 		LevelScores scores = new LevelScores("scoresTest", 1f, levels);
 		levels[0].OnDirectoryLoaded(0, scores);
@@ -156,7 +159,9 @@ public class FacebookTests : GameTest
 		levels[0].score = 1.1f;
 		Assert.Equal(2, levels[0].stars);
 		scores.Merge(new SZ3PlayerScores("1", 1f, new System.Collections.Generic.Dictionary<int, float> { { 1, 1f }, { 2, 1.3f } }));
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("en-US");
 		LevelScores saved = new LevelScores("scoresTest", 1f, levels);
+		System.Globalization.CultureInfo.CurrentCulture = culture;
 		Assert.Equal(1.2f, saved[levels[0]]);
 		Assert.Equal(1.3f, saved[levels[1]]);
 	}

@@ -65,6 +65,7 @@ public class LevelUpdateTests : GameTest
 
 		output = Serve(LevelData(2, 2, 9, 0.1f), hosts => GameRun.PlayWithHosts(_dataDir, _cloudDir, hosts, "wait 1"));
 		Assert.Contains("Incorrect version", output);
+		Assert.Contains("Level data update failed", output);
 		Assert.Equal(cached, File.ReadAllBytes(cache));
 	}
 

@@ -181,6 +181,24 @@ public class PlayExtrasTests : GameTest
 		Assert.Equal(1, m.currentArea);
 	}
 
+	// A flame without end, like the tripwire's torch, lit in a turn goes out when that turn is rewound, each time it is replayed.
+	[Fact]
+	public void AFlameWithoutEndLitInATurnGoesOutAtEveryRewindOfIt()
+	{
+		Load(6);
+		BoxFireNode fire = new GameObject("Torch").AddComponent<BoxFireNode>();
+		fire.attachedNodes = new ConstructNode[0];
+		fire.duration = -1f;
+		for (int turn = 0; turn < 2; turn++)
+		{
+			fire.StartTurn();
+			fire.Activate();
+			Assert.Contains(Object.FindObjectsOfType<FlameBox>(), f => f.parent == fire.transform);
+			fire.Rewind();
+			Assert.DoesNotContain(Object.FindObjectsOfType<FlameBox>(), f => f.parent == fire.transform);
+		}
+	}
+
 	[Fact]
 	public void AGrenadeBouncesSplitsOnceFromItsSecondHitAndBreaksIntoShardsWhenItEnds()
 	{
