@@ -14,6 +14,8 @@ public class UIDateTime : MonoBehaviour
 	void Awake()
 	{
 		_builder = new StringBuilder(8);
+		// No seconds value matches -1, so the first update always draws.
+		_previousSeconds = -1;
 	}
 
 	public void UpdateTime(DateTime dt)

@@ -29,12 +29,7 @@ public class UILevelWin: TweenVisible
         _restartCallback = onRestart;
         _closeCallback = onClose;
 
-        // hideRestart only hides the button; it is never reactivated here, so it stays hidden on
-        // later Shows.
-        if(hideRestart)
-        {
-            restartButton.SetActive(false);
-        }
+        restartButton.SetActive(!hideRestart);
 
         Show();
     }

@@ -191,7 +191,7 @@ public class VectorUtils
         // normalized gives zero when point sits on center, so a fixed direction is used instead.
         if (outwardDir == Vector3.zero)
         {
-            outwardDir = Vector3.one;
+            outwardDir = Vector3.one.normalized;
         }
         return center + outwardDir * distance;
     }
