@@ -8,14 +8,13 @@ public class UIDateTime : MonoBehaviour
 	public Text time;
 	public UIDateTimePrecision precision;
 	protected StringBuilder _builder;
-	protected int _previousSeconds;
+	// No seconds value matches -1, so the first update always draws.
+	protected int _previousSeconds = -1;
 	protected string _prefix;
 
 	void Awake()
 	{
 		_builder = new StringBuilder(8);
-		// No seconds value matches -1, so the first update always draws.
-		_previousSeconds = -1;
 	}
 
 	public void UpdateTime(DateTime dt)
