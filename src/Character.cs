@@ -145,7 +145,7 @@ public class Character : MonoBehaviour
 
         if(manager != null)
         {
-            manager.SetSpawner(this);
+            manager.SetCharacter(this);
         }
 
         // Subscribed here and removed in OnDestroy, so a destroyed character is never left on the

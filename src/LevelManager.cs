@@ -442,7 +442,7 @@ public class LevelManager : MonoBehaviour
 		for (int i = 0; i < _orderedZombies.Count; i++)
 		{
 			_orderedZombies[i].UpdateHighlighted();
-			_orderedZombies[i].UpdateBulletPositions(bullets);
+			_orderedZombies[i].LookAtNearestBullet(bullets);
 		}
 
 		if ((character.aiming || _pathBullet == null || _pathBullet.offPath) && selectedPowerup == null)
@@ -456,9 +456,9 @@ public class LevelManager : MonoBehaviour
 		LogLevelEvent();
 	}
 
-	public void SetSpawner(Character s)
+	public void SetCharacter(Character newCharacter)
 	{
-		character = s;
+		character = newCharacter;
 	}
 
 	public void AddRewindable(IRewindable r)
@@ -798,7 +798,7 @@ public class LevelManager : MonoBehaviour
 		}
 	}
 
-	protected void SpawnSectionZombies(int count, bool moved, bool startTurn = true)
+	protected void SpawnSectionZombies(int count, bool moved, bool finalizeSpawns = true)
 	{
 		// Firing points beyond the end of the path are passed as int.MaxValue.
 		int currentFiringIndex = int.MaxValue;
@@ -816,21 +816,21 @@ public class LevelManager : MonoBehaviour
 		{
 			followingFiringIndex = pathPoints[currentArea + 2].gridIndex;
 		}
-		float count2 = 0f;
+		float cappedGoalCount = 0f;
 		float needed = 0f;
 		for (int i = 0; i < zombieGoals.Length; i++)
 		{
 			// Counts beyond what a goal needs are capped, so extra kills do not affect spawning.
-			count2 += Mathf.Min(zombieGoals[i].count, zombieGoals[i].needed);
+			cappedGoalCount += Mathf.Min(zombieGoals[i].count, zombieGoals[i].needed);
 			needed += zombieGoals[i].needed;
 		}
-		spawnManager.SpawnSectionZombies(count, moved, _reclaimedZombies, shotsRemaining, count2, currentFiringIndex, nextFiringIndex, followingFiringIndex, _spawnedZombies, _zombies);
+		spawnManager.SpawnSectionZombies(count, moved, _reclaimedZombies, shotsRemaining, cappedGoalCount, currentFiringIndex, nextFiringIndex, followingFiringIndex, _spawnedZombies, _zombies);
 		for (int i = 0; i < _spawnedZombies.Count; i++)
 		{
 			_spawnedZombies[i].onKilled = OnKillZombie;
 			_orderedZombies.Add(_spawnedZombies[i]);
 		}
-		if (startTurn)
+		if (finalizeSpawns)
 		{
 			for (int i = 0; i < _orderedZombies.Count; i++)
 			{
@@ -1308,24 +1308,24 @@ public class LevelManager : MonoBehaviour
 			return;
 		}
 		
-		float rawCount = 0f;
-        float rewindedCount = 0f;
-        float neededCount = 0f;
-		float goldCount = 0f;
+		float totalCount = 0f;
+        float totalRawCount = 0f;
+        float cappedCount = 0f;
+		float totalNeeded = 0f;
         for (int i = 0; i < goals.Length; i++)
         {
-            rawCount += goals[i].count;
-            rewindedCount += goals[i].rawCount;
-            neededCount += Mathf.Min(goals[i].amountNeeded, goals[i].count);
-            goldCount += goals[i].amountNeeded;
+            totalCount += goals[i].count;
+            totalRawCount += goals[i].rawCount;
+            cappedCount += Mathf.Min(goals[i].amountNeeded, goals[i].count);
+            totalNeeded += goals[i].amountNeeded;
         }
-        // count can exceed 1 because goal counts are not capped here; completion uses counts
+        // score can exceed 1 because goal counts are not capped here; completion uses counts
         // capped at amountNeeded, so it never exceeds 1.
-        float count = rawCount / goldCount;
-        float rawCompletion = rewindedCount / goldCount;
-        float completion = neededCount / goldCount;
+        float score = totalCount / totalNeeded;
+        float rawCompletion = totalRawCount / totalNeeded;
+        float completion = cappedCount / totalNeeded;
         
-        LevelEndData endData = _TEMP_Progress.FinishLevel(_levelIndex, completion, count);
+        LevelEndData endData = _TEMP_Progress.FinishLevel(_levelIndex, completion, score);
         
         StringBuilder sb = new StringBuilder(pathPoints.Length);
         for (int i = 0; i < pathPoints.Length; i++)
@@ -1338,7 +1338,7 @@ public class LevelManager : MonoBehaviour
         
         float duration = Time.time - _startTime;
         
-        SZ3Analytics.FinishLevelEvent(_levelIndex + 1, _gameOver, count, completion, rawCompletion, _continueCount, _rewindCount, duration, shotData);
+        SZ3Analytics.FinishLevelEvent(_levelIndex + 1, _gameOver, score, completion, rawCompletion, _continueCount, _rewindCount, duration, shotData);
 
 		if (endData.firstCompletion)
         {
@@ -1347,15 +1347,15 @@ public class LevelManager : MonoBehaviour
             // star count will differ from what the HUD showed.
             float maxThreeStar = (_data.threeStarPercent < 1f)?1.25f:_data.threeStarPercent;
             float twoStarThreshold = Mathf.Lerp(1f, maxThreeStar, 0.5f);
-            if (count > twoStarThreshold)
+            if (score > twoStarThreshold)
             {
                 stars++;
             }
-            if (count > maxThreeStar)
+            if (score > maxThreeStar)
             {
                 stars++;
             }
-            SZ3Analytics.AddWinEvent(_levelIndex + 1, endData.foo95Attempts, endData.attempts, count, _continueCount, _rewindCount, stars, shotData);
+            SZ3Analytics.AddWinEvent(_levelIndex + 1, endData.foo95Attempts, endData.attempts, score, _continueCount, _rewindCount, stars, shotData);
         }
 	}
 

@@ -52,7 +52,7 @@ public class LevelSpawnManager
 		}
 	}
 
-	public void SpawnSectionZombies(int count, bool moved, int reclaimed, int shotsLeft, float goals, int k0, int k1, int k2, GRList<Zombie> spawnedZombies, Zombie[,] zombies)
+	public void SpawnSectionZombies(int count, bool moved, int reclaimed, int shotsLeft, float goals, int currentFiringIndex, int nextFiringIndex, int followingFiringIndex, GRList<Zombie> spawnedZombies, Zombie[,] zombies)
 	{
 		if (moved)
 		{
@@ -65,7 +65,7 @@ public class LevelSpawnManager
 			if (s.spawnsRepeat)
 			{
 				s.SetSegment(_area);
-				s.SpawnSectionZombies(reclaimed, shotsLeft, goals, k0, k1, k2, spawnedZombies, zombies);
+				s.SpawnSectionZombies(reclaimed, shotsLeft, goals, currentFiringIndex, nextFiringIndex, followingFiringIndex, spawnedZombies, zombies);
 				continue;
 			}
 
@@ -76,7 +76,7 @@ public class LevelSpawnManager
 
 			for (int j = 0; j < count; j++)
 			{
-				s.SpawnSectionZombies(reclaimed, shotsLeft, goals, k0, k1, k2, spawnedZombies, zombies);
+				s.SpawnSectionZombies(reclaimed, shotsLeft, goals, currentFiringIndex, nextFiringIndex, followingFiringIndex, spawnedZombies, zombies);
 			}
 		}
 	}

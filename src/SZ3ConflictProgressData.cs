@@ -9,17 +9,17 @@ public class SZ3ConflictProgressData : SZ3ProgressData
 	
 	protected List<SyncConflict> _conflicts;
 	
-	public SZ3ConflictProgressData(Dictionary<string, string> d, List<SyncConflict> cons)
+	public SZ3ConflictProgressData(Dictionary<string, string> localValues, List<SyncConflict> conflicts)
 	{
-		_conflicts = cons;
+		_conflicts = conflicts;
 		
-		Dictionary<string, string> d2 = new Dictionary<string, string>(d);
+		Dictionary<string, string> mergedValues = new Dictionary<string, string>(localValues);
 		for(int i = 0; i < _conflicts.Count; i++)
 		{
-			d2[_conflicts[i].Key] = _conflicts[i].RemoteRecord.Value;
+			mergedValues[_conflicts[i].Key] = _conflicts[i].RemoteRecord.Value;
 		}
 		
-		_file = new UnsavedFile(d2);
+		_file = new UnsavedFile(mergedValues);
 		InitializeValues(_file);
 	}
 	
@@ -32,23 +32,23 @@ public class SZ3ConflictProgressData : SZ3ProgressData
 	//Returns if two conflicting save files can be merged
 	public bool Merge(SZ3ProgressData data)
 	{		
-		bool betterThis = false; //gives priority to this one
-		bool betterData = false; //gives priority to data one
+		bool dataAhead = false; //data has more progress, so its values are taken
+		bool thisAhead = false; //this one has more progress
 		
-		betterThis |= (data.currentLevel > currentLevel);		
-		betterData |= (data.currentLevel < currentLevel);		
+		dataAhead |= (data.currentLevel > currentLevel);		
+		thisAhead |= (data.currentLevel < currentLevel);		
 			
-		betterThis |= (data.gold.amount > gold.amount);		
-		betterData |= (data.gold.amount < gold.amount);		
+		dataAhead |= (data.gold.amount > gold.amount);		
+		thisAhead |= (data.gold.amount < gold.amount);		
 		
 		Debug.Log(data.currentLevel);
 		Debug.Log(currentLevel);
 		
-		Debug.Log(betterThis);
-		Debug.Log(betterData);
+		Debug.Log(dataAhead);
+		Debug.Log(thisAhead);
 		
 		//if there is a split we can't merge them
-		if(betterThis && betterData)
+		if(dataAhead && thisAhead)
 			return false;
 		
 		//attempts are only synced if the currentLevel is the same
@@ -63,7 +63,7 @@ public class SZ3ConflictProgressData : SZ3ProgressData
 			foo95Attempts = Mathf.Max(data.foo95Attempts, foo95Attempts);
 		}
 		
-		if(betterThis)
+		if(dataAhead)
 		{
 			currentLevel = data.currentLevel;
 			gold.CopyFrom(data.gold);

@@ -32,24 +32,24 @@ public class SpawnSettings
 		_selectedSpawns = new GRList<SelectedSpawn>(spawns.spawnCount);
 	}
 
-	protected void SelectSpawns(int segment, int k0, int k1, int k2)
+	protected void SelectSpawns(int segment, int currentFiringIndex, int nextFiringIndex, int followingFiringIndex)
 	{
-		Select(segment, segment, k0, k1, k2);
+		Select(segment, segment, currentFiringIndex, nextFiringIndex, followingFiringIndex);
 	}
 
-	protected void SelectAllSpawns(int segment, int k0, int k1, int k2)
+	protected void SelectAllSpawns(int segment, int currentFiringIndex, int nextFiringIndex, int followingFiringIndex)
 	{
-		Select(segment, segment + LevelSpawnConstants.segmentsPerScreen - 1, k0, k1, k2);
+		Select(segment, segment + LevelSpawnConstants.segmentsPerScreen - 1, currentFiringIndex, nextFiringIndex, followingFiringIndex);
 	}
 
 	// The selection is ordered from the easiest spawn to the hardest, so a difficulty bias can pick by position.
-	protected void Select(int first, int last, int k0, int k1, int k2)
+	protected void Select(int first, int last, int currentFiringIndex, int nextFiringIndex, int followingFiringIndex)
 	{
 		List<SelectedSpawn> selected = new List<SelectedSpawn>(spawns.spawnCount);
 		for (int i = 0; i < spawns.spawnCount; i++)
 		{
 			int segment = spawns.Segment(i);
-			if (segment < first || segment > last || NearFiringPoint(i, k0) || NearFiringPoint(i, k1) || NearFiringPoint(i, k2))
+			if (segment < first || segment > last || NearFiringPoint(i, currentFiringIndex) || NearFiringPoint(i, nextFiringIndex) || NearFiringPoint(i, followingFiringIndex))
 			{
 				continue;
 			}

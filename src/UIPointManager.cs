@@ -20,7 +20,7 @@ using System.Collections.Generic;
 		protected Camera _mainCamera;
         protected Rect _bounds;
 
-        protected Dictionary<string, ZombieGoal> _points;
+        protected Dictionary<string, ZombieGoal> _zombieGoals;
 		protected Dictionary<string, LevelGoal> _levelGoals;
 		protected GRList<Zombie> _targetedZombies;
 
@@ -55,14 +55,14 @@ using System.Collections.Generic;
         /// </summary>
         public void Initialize(ZombieGoal[] goals, LevelGoal[] levelGoals, Camera main)
         {
-            _points = new Dictionary<string, ZombieGoal>(goals.Length);
+            _zombieGoals = new Dictionary<string, ZombieGoal>(goals.Length);
 			_levelGoals = new Dictionary<string, LevelGoal> (levelGoals.Length);
 
             _mainCamera = main;
 
             for(int i = 0; i < goals.Length; i++)
             {
-                _points.Add(goals[i].settings.zombie.name, goals[i]);
+                _zombieGoals.Add(goals[i].settings.zombie.name, goals[i]);
             }
 
 			for(int i = 0; i < levelGoals.Length; i++)
@@ -76,7 +76,7 @@ using System.Collections.Generic;
         /// </summary>
         public void TargetZombie(Zombie z)
         {
-            if(!_points.ContainsKey(z.name) || z.targeted)
+            if(!_zombieGoals.ContainsKey(z.name) || z.targeted)
             {
                 return;
             }
@@ -119,22 +119,22 @@ using System.Collections.Generic;
                 }
 
                 // Only zombies whose name had a goal are ever added, so this lookup finds one.
-                var point = _points[z.name];
-                point.HighlightZombie();
+                var goal = _zombieGoals[z.name];
+                goal.HighlightZombie();
 
                 if (z.pointDisplay != null)
                 {
                     // Counts the zombie's own points plus those already highlighted.
-                    z.pointDisplay.SetPoints(point.points + point.highlightedPoints, z.multiplier);
+                    z.pointDisplay.SetPoints(goal.points + goal.highlightedPoints, z.multiplier);
                 }
                 else
                 {
                     // Viewport coordinates are mapped into this rect so the pop-up appears over
                     // the zombie.
-                    Vector2 scrVPPos = GRUtils.TransformNormalizedRectCoordinates(_mainCamera.WorldToViewportPoint(z.GetPointsPosition()), _bounds);
+                    Vector2 rectPosition = GRUtils.TransformNormalizedRectCoordinates(_mainCamera.WorldToViewportPoint(z.GetPointsPosition()), _bounds);
 
-                    z.pointDisplay = pointDisplay.GetNext(_transform, scrVPPos, Quaternion.identity) as UIPointDisplay;
-                    z.pointDisplay.Show(point.points, z.multiplier, point.settings.color);
+                    z.pointDisplay = pointDisplay.GetNext(_transform, rectPosition, Quaternion.identity) as UIPointDisplay;
+                    z.pointDisplay.Show(goal.points, z.multiplier, goal.settings.color);
                 }
             }
         }
@@ -145,33 +145,33 @@ using System.Collections.Generic;
         /// </summary>
         public void KillZombie(Zombie z, int bonus, Vector3 bonusPosition)
         {
-            if(!_points.ContainsKey(z.name))
+            if(!_zombieGoals.ContainsKey(z.name))
             {
                 return;
             }
 
-            var point = _points[z.name];
-            point.KillZombie();
+            var goal = _zombieGoals[z.name];
+            goal.KillZombie();
 
             if(z.pointDisplay != null)
             {
-                point.display.CollectPoints(z.pointDisplay, point.points, z.multiplier);
+                goal.display.CollectPoints(z.pointDisplay, goal.points, z.multiplier);
             }
             else
             {
-                Vector2 scrVPPos = GRUtils.TransformNormalizedRectCoordinates(_mainCamera.WorldToViewportPoint(z.GetPointsPosition()), _bounds);
+                Vector2 rectPosition = GRUtils.TransformNormalizedRectCoordinates(_mainCamera.WorldToViewportPoint(z.GetPointsPosition()), _bounds);
 
-                UIPointDisplay d = pointDisplay.GetNext(_transform, scrVPPos, Quaternion.identity) as UIPointDisplay;
-                point.display.CollectPoints(d, point.points, z.multiplier, point.settings.color);
+                UIPointDisplay d = pointDisplay.GetNext(_transform, rectPosition, Quaternion.identity) as UIPointDisplay;
+                goal.display.CollectPoints(d, goal.points, z.multiplier, goal.settings.color);
             }
 
             // Bonus points use their own pool, a multiplier of 1, and the goal's colour.
             if(bonus > 0)
             {
-                Vector2 scrVPPos = GRUtils.TransformNormalizedRectCoordinates(_mainCamera.WorldToViewportPoint(bonusPosition), _bounds);
+                Vector2 rectPosition = GRUtils.TransformNormalizedRectCoordinates(_mainCamera.WorldToViewportPoint(bonusPosition), _bounds);
 
-                UIPointDisplay d = bonusDisplay.GetNext(_transform, scrVPPos, Quaternion.identity) as UIPointDisplay;
-                point.display.CollectPoints(d, bonus, 1, point.settings.color);
+                UIPointDisplay d = bonusDisplay.GetNext(_transform, rectPosition, Quaternion.identity) as UIPointDisplay;
+                goal.display.CollectPoints(d, bonus, 1, goal.settings.color);
             }
 		}
 
@@ -187,9 +187,9 @@ using System.Collections.Generic;
 
 			LevelGoal g = _levelGoals [i.name];
 
-			Vector2 scrVPPos = GRUtils.TransformNormalizedRectCoordinates(_mainCamera.WorldToViewportPoint(i.transform.position), _bounds);
+			Vector2 rectPosition = GRUtils.TransformNormalizedRectCoordinates(_mainCamera.WorldToViewportPoint(i.transform.position), _bounds);
 
-			AddPoints (g, points, scrVPPos);
+			AddPoints (g, points, rectPosition);
 		}
 
         public void AddPoints(ZombieGoal g, int points, Vector3 pos)

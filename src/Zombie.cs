@@ -168,7 +168,7 @@ public class Zombie : MonoBehaviour
 	}
 
 	// The zombie looks at the nearest bullet in flight.
-	public void UpdateBulletPositions(List<BulletBase> bullets)
+	public void LookAtNearestBullet(List<BulletBase> bullets)
 	{
 		Vector3 head = GetPointsPosition();
 		float best = lookDistance * lookDistance;

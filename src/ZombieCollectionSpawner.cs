@@ -59,7 +59,7 @@ public class ZombieCollectionSpawner
 		// The needed and total shares are set aside first and the rest is spread evenly over every
 		// zombie, e.g. needed 0.3 and total 0.2 leave 0.5 split across all of them.
 		float general = (1f - needed - total) / _weights.Length;
-		float total_weight = 0f;
+		float weightSum = 0f;
 		for (int i=0; i<_weights.Length; i++)
 		{
 			float weight = general;
@@ -68,25 +68,25 @@ public class ZombieCollectionSpawner
 			{
 				if (_neededWeight > 0f)
 				{
-					weight = weight + needed * _neededWeight * Mathf.Max(g.needed - g.count, 0);
+					weight += needed * _neededWeight * Mathf.Max(g.needed - g.count, 0);
 				}
 				else
 				{
-					weight = weight + needed * _goalWeight;
+					weight += needed * _goalWeight;
 				}
 				weight += total * _totalWeight * g.needed;
 			}
-			total_weight = total_weight + weight;
+			weightSum += weight;
 			_weights[i] = weight;
 		}
 		// The 0.01 taken off keeps the pick below the summed weight, so the subtraction loop
 		// always ends on some zombie.
-		float selected = UnityEngine.Random.Range(0f, total_weight - 0.01f);
+		float roll = UnityEngine.Random.Range(0f, weightSum - 0.01f);
 		Zombie result = null;
 		for (int i=0; i<_weights.Length; i++)
 		{
-			selected = selected - _weights[i];
-			if (selected >= 0f) continue;
+			roll -= _weights[i];
+			if (roll >= 0f) continue;
 			result = GameObject.Instantiate(_collection.zombies[i]) as Zombie;
 			break;
 		}

@@ -117,7 +117,7 @@ public class ZombieSpawnSettings : SpawnSettings
 	/// Spawns zombies for the current segment into empty grid cells and moves the segment cursor
 	/// forward.
 	/// </summary>
-	public void SpawnSectionZombies(int reclaimed, int shotsLeft, float goals, int k0, int k1, int k2, GRList<Zombie> spawnedZombies, Zombie[,] zombies)
+	public void SpawnSectionZombies(int reclaimed, int shotsLeft, float goals, int currentFiringIndex, int nextFiringIndex, int followingFiringIndex, GRList<Zombie> spawnedZombies, Zombie[,] zombies)
 	{
 		_collectionSpawner.PrepareSpawns();
 
@@ -127,7 +127,7 @@ public class ZombieSpawnSettings : SpawnSettings
 		int numSpawns;
 		if (!spawnsRepeat)
 		{
-			SelectSpawns(_spawnSegment, k0, k1, k2);
+			SelectSpawns(_spawnSegment, currentFiringIndex, nextFiringIndex, followingFiringIndex);
 			totalSegments = spawns.segmentCount;
 			segmentsLeft = totalSegments - _spawnSegment;
 
@@ -146,7 +146,7 @@ public class ZombieSpawnSettings : SpawnSettings
 		}
 		else
 		{
-			SelectAllSpawns(_spawnSegment, k0, k1, k2);
+			SelectAllSpawns(_spawnSegment, currentFiringIndex, nextFiringIndex, followingFiringIndex);
 			totalSegments = spawns.segmentCount - 2;
 			// In repeat mode the shots left stand in for segments left, and every empty selected
 			// cell is filled.
@@ -166,12 +166,12 @@ public class ZombieSpawnSettings : SpawnSettings
 		// The cursor stops at the last segment instead of running past it.
 		_spawnSegment = Mathf.Min(_spawnSegment+1, totalSegments-1);
 
-		// Normalize segments left over total segments
-		float normalizedSegmentsLeft = 1.0f-((float)(segmentsLeft-1)/(spawns.segmentCount-1));
+		// Progress through the segments: 0 at the first, 1 at the last.
+		float progress = 1.0f-((float)(segmentsLeft-1)/(spawns.segmentCount-1));
 
 		// Get the current goals weight.
-		float difficultyWeight = _currentWeights.difficultyWeight.GetWeight(goals, normalizedSegmentsLeft);
-		float difficultyBias = _currentWeights.difficultyBias.GetWeight(goals, normalizedSegmentsLeft);
+		float difficultyWeight = _currentWeights.difficultyWeight.GetWeight(goals, progress);
+		float difficultyBias = _currentWeights.difficultyBias.GetWeight(goals, progress);
 
 		for (int i = 0; i < numSpawns; ++i)
 		{
@@ -230,8 +230,8 @@ public class ZombieSpawnSettings : SpawnSettings
 			GridPoint point = GridUtils.IndexToPoint(spawns.width, spawns.height, spawnIndex);
 			// Zombies are placed one unit below the grid cell's centre.
 			Vector3 position = GridUtils.PositionAtPoint(spawns.width, spawns.height, point, spawns.scale)-new Vector3(0, 1, 0);
-			float zombieDifficultyWeight = Mathf.Lerp(1, 1-spawnWeight, _currentWeights.difficultyNeededBias.GetWeight(goals, normalizedSegmentsLeft));
-			Zombie z = _collectionSpawner.SpawnZombie(_currentWeights, zombieDifficultyWeight, goals, normalizedSegmentsLeft);
+			float zombieDifficultyWeight = Mathf.Lerp(1, 1-spawnWeight, _currentWeights.difficultyNeededBias.GetWeight(goals, progress));
+			Zombie z = _collectionSpawner.SpawnZombie(_currentWeights, zombieDifficultyWeight, goals, progress);
 			z.transform.position = position;
 			z.Spawn(point);
 
