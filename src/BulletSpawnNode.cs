@@ -43,9 +43,9 @@ public class BulletSpawnNode : BulletNode
     Vector3 aimDir = nDir;
     for (int i=0; i<this.spawnCount; i++)
     {
-      Bullet bullet2 = (Bullet)Instantiate(this.bulletPrefab);
+      Bullet spawnedBullet = (Bullet)Instantiate(this.bulletPrefab);
       // New bullets take the parent's level bounds.
-      bullet2.Fire(pos, aimDir, bullet.levelBounds, null);
+      spawnedBullet.Fire(pos, aimDir, bullet.levelBounds, null);
       aimDir = new Vector3(aimDir.x * c - aimDir.y * s, aimDir.x * s + aimDir.y * c);
     }
   }

@@ -119,7 +119,7 @@ public class Character : MonoBehaviour
 
         // One extra slot holds the reticule material, so the fader dims the lasers and the
         // reticule together.
-        Material[] _laserMaterials = new Material[_lasers.Length + 1];
+        Material[] laserMaterials = new Material[_lasers.Length + 1];
         // Each segment fades from its own alpha down to the next one's; with 3 lasers the steps
         // are 1 to 0.67, 0.67 to 0.33, then 0.33 to 0.
         float dimStep = 1f / _lasers.Length;
@@ -127,15 +127,15 @@ public class Character : MonoBehaviour
         for(int i = 0; i < _lasers.Length; i++)
         {
             _lasers[i] = Instantiate(laserPrefab);
-            _laserMaterials[i] = _lasers[i].material;
+            laserMaterials[i] = _lasers[i].material;
             float newDim = (_lasers.Length - i) * dimStep;
 
             _lasers[i].SetColors(new Color(1, 1, 1, newDim), new Color(1, 1, 1, newDim - dimStep));
         }
         
-        _laserMaterials[_laserMaterials.Length - 1] = reticule.GetComponent<Renderer>().material;
+        laserMaterials[laserMaterials.Length - 1] = reticule.GetComponent<Renderer>().material;
 
-        _laserFader = new MaterialFader(_laserMaterials, "_Intensity", 0.5f);
+        _laserFader = new MaterialFader(laserMaterials, "_Intensity", 0.5f);
 
         _previousTouchDirections = new Vector3[10];
 
@@ -325,9 +325,9 @@ public class Character : MonoBehaviour
                 // leaves from the same tip the path was drawn from.
                 float angle = Vector3.Angle(Vector3.up, _previousTouchDirections[_previousTouchDirections.Length - 1]);
                 float wepDist = weaponDistanceCurve.Evaluate(angle / 180f) * maxWeaponDistance;
-                Vector3 weaponTip2 = laserStart + (_previousTouchDirections[_previousTouchDirections.Length - 1] * (wepDist + characterAnimation.weapon.muzzleOffset));
+                Vector3 muzzlePosition = laserStart + (_previousTouchDirections[_previousTouchDirections.Length - 1] * (wepDist + characterAnimation.weapon.muzzleOffset));
 
-                bullet.Fire(weaponTip2, _previousTouchDirections[_previousTouchDirections.Length - 1], GridUtils.GetGridBounds(manager.grid.width, manager.grid.height), _drawer);
+                bullet.Fire(muzzlePosition, _previousTouchDirections[_previousTouchDirections.Length - 1], GridUtils.GetGridBounds(manager.grid.width, manager.grid.height), _drawer);
                 // The negated direction pushes the camera back against the shot as recoil.
                 StartCoroutine(MuzzleFlash(-_previousTouchDirections[_previousTouchDirections.Length - 1] * 100));
                 StartCoroutine(ShellEjection());

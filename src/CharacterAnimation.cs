@@ -48,10 +48,10 @@ public class CharacterAnimation : MonoBehaviour
     protected int _climbState;
     protected int _aimState;
     protected int _idleState;
-    protected int _climbFinish;
-    protected int _punch;
+    protected int _climbFinishState;
+    protected int _punchState;
     protected int _slideState;
-    protected int _slideFinish;
+    protected int _slideFinishState;
     protected int _moveState;
     protected int _moveSpeedId;
     protected int _waypointDistanceId;
@@ -91,10 +91,10 @@ public class CharacterAnimation : MonoBehaviour
         _climbState = Animator.StringToHash("Ladder Climb");
         _aimState = Animator.StringToHash("Aim");
         _idleState = Animator.StringToHash("Idle");
-        _climbFinish = Animator.StringToHash("Ladder Climb Finish");
-        _punch = Animator.StringToHash("Punch");
+        _climbFinishState = Animator.StringToHash("Ladder Climb Finish");
+        _punchState = Animator.StringToHash("Punch");
         _slideState = Animator.StringToHash("Pole Grab");
-        _slideFinish = Animator.StringToHash("Pole Slide Finish");
+        _slideFinishState = Animator.StringToHash("Pole Slide Finish");
         _moveState = Animator.StringToHash("Move");
         _moveSpeedId = Animator.StringToHash("Speed");
         _waypointDistanceId = Animator.StringToHash("Waypoint Distance");
@@ -237,7 +237,7 @@ public class CharacterAnimation : MonoBehaviour
     /// </summary>
     public void Punch()
     {
-        animator.Play(_punch, 1);
+        animator.Play(_punchState, 1);
     }
 
     /// <summary>
@@ -248,7 +248,7 @@ public class CharacterAnimation : MonoBehaviour
         float rf = animator.GetFloat("Right Foot");
         float lf = animator.GetFloat("Left Foot");
 
-        Transform transform = _moveTransform;
+        Transform plantedFoot = _moveTransform;
 
         float result;
         float weight;
@@ -259,29 +259,29 @@ public class CharacterAnimation : MonoBehaviour
         {
             result = (_lastRightFootPosition.x - rightFoot.position.x) * rf;
             weight = rf;
-            transform = rightFoot;
+            plantedFoot = rightFoot;
         }
         else
         {
             result = (_lastLeftFootPosition.x - leftFoot.position.x) * lf;
             weight = lf;
-            transform = leftFoot;
+            plantedFoot = leftFoot;
         }
 
         // A change of planted foot marks a new step and plays that foot's sound once.
-        if(transform != _moveTransform)
+        if(plantedFoot != _moveTransform)
         {
-            if(transform == leftFoot)
+            if(plantedFoot == leftFoot)
             {
                 character.playerSounds.PlaySound("player_footstep_left", false, 0f, 1f, 0f, true, 1f);
             }
-            if (transform == rightFoot)
+            if (plantedFoot == rightFoot)
             {
                 character.playerSounds.PlaySound("player_footstep_right", false, 0f, 1f, 0f, true, 1f);
             }
         }
 
-        _moveTransform = transform;
+        _moveTransform = plantedFoot;
         // Momentum decays faster the more weight is on the planted foot, and the result never
         // falls below it, so motion coasts between steps instead of stopping dead.
         _moveMomentum -= _moveMomentum * weight * Time.deltaTime * 20;
@@ -301,11 +301,11 @@ public class CharacterAnimation : MonoBehaviour
         float lf = animator.GetFloat("Left Foot");
         float rf = animator.GetFloat("Right Foot");
 
-        bool handDir = lh > rh;
-        bool footDir = lf > rf;
+        bool leftHandHeavier = lh > rh;
+        bool leftFootHeavier = lf > rf;
 
-        float hw = handDir ? lh : rh;
-        float fw = footDir ? lf : rf;
+        float handWeight = leftHandHeavier ? lh : rh;
+        float footWeight = leftFootHeavier ? lf : rf;
 
         Transform bottomTransform = _moveTransform;
         int previousBottom;
@@ -313,9 +313,9 @@ public class CharacterAnimation : MonoBehaviour
 
         // Whichever limb pair has the higher curve weight holds the rung; on a tie the feet are
         // used.
-        if (hw > fw)
+        if (handWeight > footWeight)
         {
-            if(handDir)
+            if(leftHandHeavier)
             {
                 previousBottom = _lastLeftHandHeight;
 
@@ -344,7 +344,7 @@ public class CharacterAnimation : MonoBehaviour
         }
         else
         {
-            if (footDir)
+            if (leftFootHeavier)
             {
                 previousBottom = _lastLeftFootHeight;
 

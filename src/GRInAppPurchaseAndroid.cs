@@ -154,7 +154,7 @@ public class GRInAppPurchaseAndroid
 		}
 	}
 	
-	protected static void OnPurchaseFailed(string error, int id)
+	protected static void OnPurchaseFailed(string error, int response)
 	{
 		Debug.Log("Failed to purchase Android product: " + error);
 

@@ -57,7 +57,7 @@ public class IvyDecoration : Decoration
         // Four vertices per quad; validCount must match the number of true cells or the arrays
         // fall out of step.
         Vector3[] vertices = new Vector3[validCount * 4];
-        int currentVertex = 0;
+        int currentQuad = 0;
         for (int i = 0; i < spawnAreas.Length; ++i)
         {
             for (int j = 0; j < spawnAreas[i].Length; ++j)
@@ -69,14 +69,14 @@ public class IvyDecoration : Decoration
                 // draws in front.
                 Vector3 v = GridUtils.PositionAtPoint(grid.width, grid.height, new GridPoint(i, j), 1f) + new Vector3(0f, 0.55f, -9f);
                 float size = Random.Range(3.5f, 5.5f);
-                float hs = size * 0.5f;
-                int t = currentVertex * 4;
-                vertices[t] = v + new Vector3(-hs, -size, 0f);
-                vertices[t + 1] = v + new Vector3(hs, -size, 0f);
-                vertices[t + 2] = v + new Vector3(-hs, 0f, 0f);
-                vertices[t + 3] = v + new Vector3(hs, 0f, 0f);
+                float halfSize = size * 0.5f;
+                int t = currentQuad * 4;
+                vertices[t] = v + new Vector3(-halfSize, -size, 0f);
+                vertices[t + 1] = v + new Vector3(halfSize, -size, 0f);
+                vertices[t + 2] = v + new Vector3(-halfSize, 0f, 0f);
+                vertices[t + 3] = v + new Vector3(halfSize, 0f, 0f);
 
-                currentVertex += 1;
+                currentQuad += 1;
             }
         }
 
@@ -99,14 +99,14 @@ public class IvyDecoration : Decoration
         for (int i = 0; i < validCount; ++i)
         {
             // Randomly flips the quad horizontally and picks one of four quarters of the texture.
-            bool a = Random.Range(0, 2) == 0;
+            bool flipped = Random.Range(0, 2) == 0;
             int t = i * 4;
-            Vector2 o = new Vector2(Random.Range(0, 2) == 0 ? 0f : 0.5f, Random.Range(0, 2) == 0 ? 0f : 0.5f);
-            uvs[t] = new Vector2(a ? 0f : 0.5f, 0f) + o;
-            uvs[t + 1] = new Vector2(a ? 0.5f : 0f, 0f) + o;
+            Vector2 quarterOffset = new Vector2(Random.Range(0, 2) == 0 ? 0f : 0.5f, Random.Range(0, 2) == 0 ? 0f : 0.5f);
+            uvs[t] = new Vector2(flipped ? 0f : 0.5f, 0f) + quarterOffset;
+            uvs[t + 1] = new Vector2(flipped ? 0.5f : 0f, 0f) + quarterOffset;
             // 0.49 rather than 0.5 keeps sampling from bleeding into the quarter above.
-            uvs[t + 2] = new Vector2(a ? 0f : 0.5f, 0.49f) + o;
-            uvs[t + 3] = new Vector2(a ? 0.5f : 0f, 0.49f) + o;
+            uvs[t + 2] = new Vector2(flipped ? 0f : 0.5f, 0.49f) + quarterOffset;
+            uvs[t + 3] = new Vector2(flipped ? 0.5f : 0f, 0.49f) + quarterOffset;
         }
 
         Mesh mesh = new Mesh();

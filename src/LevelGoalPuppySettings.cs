@@ -20,12 +20,12 @@ public class LevelGoalPuppySettings : LevelGoalSettings
 {
     public override void SpawnItems(LevelManager m, LevelGoal g)
     {
-        List<SpawnSegment> validPositions = new List<SpawnSegment>(m.pathPoints.Length * 4);
+        List<SpawnSegment> validSegments = new List<SpawnSegment>(m.pathPoints.Length * 4);
 
         //select a random position in each path point
         for (int i = 0; i < m.pathPoints.Length; ++i)
         {
-            List<SpawnSegment> points = new List<SpawnSegment>(m.pathPoints[i].movePoints.Length);
+            List<SpawnSegment> segments = new List<SpawnSegment>(m.pathPoints[i].movePoints.Length);
             for (int j = 0; j < m.pathPoints[i].movePoints.Length; ++j)
             {
                 if (m.pathPoints[i].movePoints[j].type != LevelPath.MovePointType.NORMAL)
@@ -40,18 +40,18 @@ public class LevelGoalPuppySettings : LevelGoalSettings
                     continue;
 
                 //add the segment
-                points.Add(new SpawnSegment(start + new Vector3(4f, 0f, 0f), end - new Vector3(4f, 0f, 0f)));
+                segments.Add(new SpawnSegment(start + new Vector3(4f, 0f, 0f), end - new Vector3(4f, 0f, 0f)));
             }
 
-            if (points.Count == 0)
+            if (segments.Count == 0)
                 continue;
 
-            validPositions.Add(points[Random.Range(0, points.Count)]);
+            validSegments.Add(segments[Random.Range(0, segments.Count)]);
         }
 
-        //randomly select spawn points to fill the spawn array
+        //randomly select segments to spawn the items on
         int remaining = g.spawnCount;
-        for (int i = 0; i < validPositions.Count; ++i)
+        for (int i = 0; i < validSegments.Count; ++i)
         {
             if (remaining <= 0)
                 break;
@@ -59,13 +59,13 @@ public class LevelGoalPuppySettings : LevelGoalSettings
             // Selection sampling: when the remaining count equals the number of steps left, r is
             // always 0 and every leftover segment is used. If spawnCount exceeds the segment
             // count, fewer items spawn.
-            int stepsLeft = (validPositions.Count - i);
+            int stepsLeft = (validSegments.Count - i);
             int r = Random.Range(0, stepsLeft - remaining + 1);
             if (r != 0)
                 continue;
 
-            //assign the position in the spawn positions array
-            SpawnItem(m, validPositions[i]);
+            //spawn an item on this segment
+            SpawnItem(m, validSegments[i]);
             remaining -= 1;
         }
     }

@@ -124,7 +124,7 @@ public class LevelManager : MonoBehaviour
 	protected int _finishMoveCounter;
 	protected bool _eventLogged;
 
-	public void Initialize(string n, int v, int levelInd, LevelData d, SaveableObject[] objects, int startingArea, bool createGridBorders = false)
+	public void Initialize(string levelName, int levelVersion, int levelIndex, LevelData data, SaveableObject[] objects, int startingArea, bool createGridBorders = false)
 	{
 		if (_TEMP_Progress.progress != null)
 		{
@@ -133,10 +133,10 @@ public class LevelManager : MonoBehaviour
 
 		BulletBase.Initialize();
 
-		_levelName = n;
-		_levelVersion = v;
-		_levelIndex = levelInd;
-		_data = d;
+		_levelName = levelName;
+		_levelVersion = levelVersion;
+		_levelIndex = levelIndex;
+		_data = data;
 
 		// Goal order is zombie goals first, then level goals. The HUD is given this same combined
 		// array.

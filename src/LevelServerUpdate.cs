@@ -13,12 +13,12 @@ public class LevelServerUpdate
 	
 	protected static IEnumerator DoLoadFile(Action<byte[]> success, Action fail)
 	{
-		WWW server = new WWW(serverURL);
-		yield return server;
+		WWW download = new WWW(serverURL);
+		yield return download;
 		
-		if(!String.IsNullOrEmpty(server.error))
+		if(!String.IsNullOrEmpty(download.error))
 		{
-			Debug.LogWarning("Failed to download level file: " + server.error);
+			Debug.LogWarning("Failed to download level file: " + download.error);
 			
 			if(fail != null)
 				fail();
@@ -27,6 +27,6 @@ public class LevelServerUpdate
 		}
 		
 		if(success != null)
-			success(server.bytes);
+			success(download.bytes);
 	}
 }

@@ -72,8 +72,8 @@ public class LevelUpdater
 	{
 		using(BinaryReader reader = new BinaryReader(new MemoryStream(data)))
 		{
-			int v = reader.ReadInt32(); // version
-			if(v != fileVersion)
+			int version = reader.ReadInt32();
+			if(version != fileVersion)
 			{
 				Debug.LogWarning("Incorrect version");
 				OnLoadLevelDataFailed();

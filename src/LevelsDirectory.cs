@@ -295,13 +295,13 @@ public class LevelsDirectory : ScriptableObject
     public Dictionary<int, LevelInfo> organizedLevels { get; protected set; }
     public Dictionary<int, GateInfo> organizedGates { get; protected set; }
 
-    public void Create(LevelInfo[] lvls, GateInfo[] gts, DefaultFriend[] frnds, Sprite dI, float v)
+    public void Create(LevelInfo[] levels, GateInfo[] gates, DefaultFriend[] defaultFriends, Sprite defaultUserImage, float version)
     {
-        this._levels = lvls;
-        this._gates = gts;
-        this._defaultFriends = frnds;
-        this._defaultUserImage = dI;
-        this._version = v;
+        this._levels = levels;
+        this._gates = gates;
+        this._defaultFriends = defaultFriends;
+        this._defaultUserImage = defaultUserImage;
+        this._version = version;
     }
 
     public void LoadLevel(LevelManager m, int id)

@@ -78,10 +78,10 @@ public class SZ3Friends
 	protected static void AddDefaultFriends()
 	{
 		friends.Add(user);
-		DefaultFriend[] df = _TEMP_Progress.levelsDirectory.defaultFriends;
-		for (int i=0; i<df.Length; i++)
+		DefaultFriend[] defaultFriends = _TEMP_Progress.levelsDirectory.defaultFriends;
+		for (int i=0; i<defaultFriends.Length; i++)
 		{
-			friends.Add(new SZ3DefaultUserInfo(df[i]));
+			friends.Add(new SZ3DefaultUserInfo(defaultFriends[i]));
 		}
 		if (onFriendsListRefreshed != null) onFriendsListRefreshed();
 		if (onFriendsScoresRefreshed != null) onFriendsScoresRefreshed();

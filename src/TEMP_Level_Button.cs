@@ -72,9 +72,9 @@ public class TEMP_Level_Button : MonoBehaviour
 	{
 		// Stars show only on finished levels, so the current level shows none even when it is
 		// playable.
-		bool interactable = _level < _TEMP_Progress.progress.currentLevel;
+		bool finished = _level < _TEMP_Progress.progress.currentLevel;
 		int stars = _TEMP_Progress.levelsDirectory.levels[_level].stars;
-		if(interactable)
+		if(finished)
 		{
 			star0.SetActive(stars >= 1);
 			star1.SetActive(stars >= 2);

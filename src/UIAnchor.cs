@@ -10,9 +10,9 @@ public class UIAnchor : MonoBehaviour
 	{
 		if(!cam) return;
 		// Only the anchored axis moves; z is kept so depth ordering is unchanged.
-		Vector3 acorn = AnchoredCorner();
-		acorn.z = transform.position.z;
-		transform.position = acorn;
+		Vector3 corner = AnchoredCorner();
+		corner.z = transform.position.z;
+		transform.position = corner;
 	}
 	
 	protected Vector2 AnchoredCorner()

@@ -54,17 +54,17 @@ public class UIGateInfo: TweenVisible
     }
 
     /// <summary>
-    /// gL selects which of the gate's three levels is current; markers for every earlier level are
-    /// lit, so gL 2 lights markers 0 and 1.
+    /// gateLevel selects which of the gate's three levels is current; markers for every earlier level
+    /// are lit, so gateLevel 2 lights markers 0 and 1.
     /// </summary>
-    public void Show(GateInfo g, int gL, Action onPlay, Action onPass, Action onClose, bool dimBackground = false)
+    public void Show(GateInfo g, int gateLevel, Action onPlay, Action onPass, Action onClose, bool dimBackground = false)
     {
         _playCallback = onPlay;
         _passCallback = onPass;
         _closeCallback = onClose;
 
         _currentGate = g;
-        _currentGateLevel = gL;
+        _currentGateLevel = gateLevel;
 
         level0Marker.SetActive(_currentGateLevel > 0);
         level1Marker.SetActive(_currentGateLevel > 1);

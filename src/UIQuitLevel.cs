@@ -34,28 +34,28 @@ public class UIQuitLevel : TweenVisible
     /// </summary>
     protected void OnAccept()
     {
-        var temp = _acceptCallback;
+        var callback = _acceptCallback;
         _acceptCallback = null;
         _cancelCallback = null;
 
-        if (temp != null)
+        if (callback != null)
         {
-            temp();
+            callback();
         }
     }
 
     protected void OnCancel()
     {
-        var temp = _cancelCallback;
+        var callback = _cancelCallback;
         _acceptCallback = null;
         _cancelCallback = null;
 
         // Resumes time before the cancel callback runs.
         Time.timeScale = 1;
 
-        if (temp != null)
+        if (callback != null)
         {
-            temp();
+            callback();
         }
     }
 }

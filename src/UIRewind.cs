@@ -53,18 +53,18 @@ public class UIRewind : TweenVisible
             _item = null;
 
             // The callback is taken and cleared before hiding so it runs once.
-            var temp = _onPurchase;
+            var callback = _onPurchase;
             _onPurchase = null;
 
-            Hide(temp);
+            Hide(callback);
         }
     }
 
     public void Close()
     {
-        var temp = _onClose;
+        var callback = _onClose;
         _onClose = null;
 
-        Hide(temp);
+        Hide(callback);
     }
 }

@@ -82,11 +82,11 @@ public class UIStarDisplay : TweenVisible
         }
     }
 
-    public void Initialize(int sP0, int sP1, int sP2)
+    public void Initialize(int starPoints0, int starPoints1, int starPoints2)
     {
-        _starPoints_0 = sP0;
-        _starPoints_1 = sP1;
-        _starPoints_2 = sP2;
+        _starPoints_0 = starPoints0;
+        _starPoints_1 = starPoints1;
+        _starPoints_2 = starPoints2;
     }
 
     /// <summary>

@@ -262,23 +262,23 @@ public class VectorUtils
     public static Vector2 ClosestPointOnLine2D(Vector2 a, Vector2 b, Vector2 p)
     {
         // A zero-length segment returns a.
-        float aToB = Vector2.SqrMagnitude(a - b);
-        if (aToB == 0f)
+        float sqrLength = Vector2.SqrMagnitude(a - b);
+        if (sqrLength == 0f)
         {
             return a;
         }
         // This is the fraction from a to b, clamped to the segment by the checks below. Example: a
         // at origin, b (4,0), p (1,3) gives 0.25 and (1,0).
-        float distance = Vector2.Dot(p-a,b-a)/aToB;
-        if (distance < 0f)
+        float fraction = Vector2.Dot(p-a,b-a)/sqrLength;
+        if (fraction < 0f)
         {
             return a;
         }
-        if (distance > 1f)
+        if (fraction > 1f)
         {
             return b;
         }
-        return Vector2.Lerp(a,b,distance);
+        return Vector2.Lerp(a,b,fraction);
     }
 
     public static Vector3 MoveTowards(Vector3 start, Vector3 end, Vector3 speed)

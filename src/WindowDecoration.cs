@@ -11,13 +11,13 @@ public class WindowDecoration : Decoration
 	{
 		if (!shouldCreate) return;
 		Grid grid = manager.grid;
-		bool[][] allows = new bool[grid.width][];
-		for (int i=0; i<allows.Length; i++)
+		bool[][] occupied = new bool[grid.width][];
+		for (int i=0; i<occupied.Length; i++)
 		{
-			allows[i] = new bool[grid.height];
-			for (int j=0; j<allows[i].Length; j++)
+			occupied[i] = new bool[grid.height];
+			for (int j=0; j<occupied[i].Length; j++)
 			{
-				allows[i][j] = grid[new GridPoint(i, j)] != GridSpaceOrientation.None;
+				occupied[i][j] = grid[new GridPoint(i, j)] != GridSpaceOrientation.None;
 			}
 		}
 		PassthroughPlatform[] platforms = GameObject.FindObjectsOfType<PassthroughPlatform>();
@@ -31,7 +31,7 @@ public class WindowDecoration : Decoration
 				int x = p.x + j;
 				if (x >= grid.width || x < 0) continue;
 				if (p.y >= grid.height || p.y < 0) continue;
-				allows[x][p.y] = true;
+				occupied[x][p.y] = true;
 			}
 		}
 		bool[][] validFrameSpaces = new bool[grid.width][];
@@ -52,10 +52,10 @@ public class WindowDecoration : Decoration
 					int y = p.y + k;
 					if (x >= grid.width || x < 0) continue;
 					if (y >= grid.height || y < 0) continue;
-					if (allows[x][y]) continue;
+					if (occupied[x][y]) continue;
 					// A frame starts only where the cell below it is solid or a platform, so
 					// windows sit directly on a floor.
-					if (y > 0 && !allows[x][y - 1]) continue;
+					if (y > 0 && !occupied[x][y - 1]) continue;
 					bool isValid = true;
 					for (int n=0; n<8; n++)
 					{
@@ -69,7 +69,7 @@ public class WindowDecoration : Decoration
 							isValid = false;
 							break;
 						}
-						if (n < 7 && allows[x][y + n])
+						if (n < 7 && occupied[x][y + n])
 						{
 							isValid = false;
 							break;

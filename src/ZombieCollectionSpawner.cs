@@ -14,7 +14,7 @@ public class ZombieCollectionSpawner
 	protected float _goalWeight;
 
 	//Constructor ///////////////////////////////////////////////////////
-	public ZombieCollectionSpawner(ZombieCollection c, ZombieGoal[] gl)
+	public ZombieCollectionSpawner(ZombieCollection c, ZombieGoal[] goals)
 	{
 		_collection = c;
 		_weights = new float[c.zombies.Length];
@@ -22,9 +22,9 @@ public class ZombieCollectionSpawner
 		int count = 0;
 		for (int i=0; i<_goals.Length; i++)
 		{
-			for (int j=0; j<gl.Length; j++)
+			for (int j=0; j<goals.Length; j++)
 			{
-				ZombieGoal g = gl[j];
+				ZombieGoal g = goals[j];
 				// If several goals match one zombie the last one wins, but each match still adds
 				// to count.
 				if (!g.settings.CheckZombie(c.zombies[i])) continue;

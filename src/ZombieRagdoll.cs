@@ -136,17 +136,17 @@ public class ZombieRagdoll : MonoBehaviour
 		// any camera.
 		while (gameObject.activeSelf)
 		{
-			bool pieceActive = false;
+			bool anySectionVisible = false;
 			for (int i = 0; i < sections.Length; i++)
 			{
 				if (sections[i].skinnedRenderer.isVisible)
 				{
-					pieceActive = true;
+					anySectionVisible = true;
 					break;
 				}
 			}
 
-			if (!pieceActive)
+			if (!anySectionVisible)
 			{
 				break;
 			}

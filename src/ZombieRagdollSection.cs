@@ -16,7 +16,7 @@ public class ZombieRagdollSection : MonoBehaviour
 	public ZombieRagdollJoint[] ragdollJoints;
 
 	public Transform attachedTransform;
-	protected Transform attachedTransformParent;
+	protected Transform _attachedTransformParent;
 
 	public float burnValue
 	{
@@ -67,15 +67,15 @@ public class ZombieRagdollSection : MonoBehaviour
 		// its first parent.
 		if (attachedTransform)
 		{
-			attachedTransformParent = attachedTransform.parent;
+			_attachedTransformParent = attachedTransform.parent;
 			attachedTransform.parent = _transform;
 		}
 	}
 
-	public void Initialize(Dictionary<string, ZombieRagdollJoint> joints, Material bM)
+	public void Initialize(Dictionary<string, ZombieRagdollJoint> joints, Material burnMaterial)
 	{
 		_defaultMaterial = skinnedRenderer.sharedMaterial;
-		_burnMaterial = bM;
+		_burnMaterial = burnMaterial;
 		// The transition material is made once for each section and kept across activations.
 		if (_transitionMaterial == null)
 		{
@@ -189,7 +189,7 @@ public class ZombieRagdollSection : MonoBehaviour
 					{
 						BloodMist.CreateBlood(attachedJoint.transform, attachedJoint.transform.InverseTransformPoint(attachedTransform.position));
 						BloodMist.CreateBlood(attachedTransform, Vector3.zero);
-						attachedTransform.parent = attachedTransformParent;
+						attachedTransform.parent = _attachedTransformParent;
 					}
 					continue;
 				}
@@ -224,7 +224,7 @@ public class ZombieRagdollSection : MonoBehaviour
 			{
 				BloodMist.CreateBlood(attachedJoint.transform, attachedJoint.transform.InverseTransformPoint(attachedTransform.position));
 				BloodMist.CreateBlood(attachedTransform, Vector3.zero);
-				attachedTransform.parent = attachedTransformParent;
+				attachedTransform.parent = _attachedTransformParent;
 			}
 		}
 
@@ -232,8 +232,8 @@ public class ZombieRagdollSection : MonoBehaviour
 		// _hitPoint.
 		_hitRigidbody.AddForceAtPosition(force, _hitPoint, ForceMode.VelocityChange);
 
-		Transform _hitTransform = _hitRigidbody.transform;
-		BloodEffect.CreateBlood(_hitTransform, _hitTransform.InverseTransformPoint(_hitPoint), force.normalized);
+		Transform hitTransform = _hitRigidbody.transform;
+		BloodEffect.CreateBlood(hitTransform, hitTransform.InverseTransformPoint(_hitPoint), force.normalized);
 	}
 
 	public void Reassemble(Dictionary<string, ZombieJoint> joints, System.Action callback)

@@ -6,11 +6,11 @@ public struct LevelEndData
 	public int attempts;
 	public int foo95Attempts;
 
-	public LevelEndData(bool fC, int a, int f95)
+	public LevelEndData(bool firstCompletion, int attempts, int foo95Attempts)
 	{
-		firstCompletion = fC;
-		attempts = a;
-		foo95Attempts = f95;
+		this.firstCompletion = firstCompletion;
+		this.attempts = attempts;
+		this.foo95Attempts = foo95Attempts;
 	}
 }
 
