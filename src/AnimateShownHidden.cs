@@ -18,9 +18,9 @@ public class AnimateShownHidden : MonoBehaviour
 	public SerializedGoKitEasing showFunction;
 	public SerializedGoKitEasing hideFunction;
 
-	public Vector3 hiddenPosition = new Vector3(0, 0, 0);
-	public Vector3 hiddenRotation = new Vector3(0, 0, 0);
-	public Vector3 hiddenScale = new Vector3(1, 1, 1);
+	public Vector3 hiddenPosition = Vector3.zero;
+	public Vector3 hiddenRotation = Vector3.zero;
+	public Vector3 hiddenScale = Vector3.one;
 	public float showDuration = 0.2f;
 	public float hideDuration = 0.2f;
 	public bool defaultHidden = true;

@@ -46,10 +46,8 @@ public class ArcDrawer
 		_mesh.triangles = triangles;
 
 		var obj = new GameObject("arc");
-		var f = obj.AddComponent<MeshFilter>();
-		f.sharedMesh = _mesh;
-		var r = obj.AddComponent<MeshRenderer>();
-		r.sharedMaterial = pathMaterial;
+		obj.AddComponent<MeshFilter>().sharedMesh = _mesh;
+		obj.AddComponent<MeshRenderer>().sharedMaterial = pathMaterial;
 
 		_transform = obj.transform;
 		_transform.parent = parent;

@@ -31,7 +31,7 @@ public class BulletActivationNode : ConstructNode
       info.bullet.Finish();
 
     // The sound plays on every hit that gets past the checks, whatever the delay.
-    SFXManager.PlaySound(sound, false, 0f, 1f, 0f, true, 1f);
+    SFXManager.PlaySound(sound);
   }
 
   protected virtual IEnumerator DelayedActivate(Vector3 position, Vector3 force)

@@ -44,7 +44,7 @@ public class BulletPhysicsSpawnNode : BulletNode
     Vector3 aimDir = nDir;
     for (int i=0; i<this.spawnCount; i++)
     {
-      BulletPhysics spawnedBullet = (BulletPhysics)Instantiate(this.bulletPrefab);
+      BulletPhysics spawnedBullet = Instantiate(this.bulletPrefab);
       spawnedBullet.Fire(pos, aimDir, bullet.levelBounds);
       // Each shot is turned one more spread step from the one before.
       aimDir = new Vector3(aimDir.x * c - aimDir.y * s, aimDir.x * s + aimDir.y * c);

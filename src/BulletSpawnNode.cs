@@ -43,7 +43,7 @@ public class BulletSpawnNode : BulletNode
     Vector3 aimDir = nDir;
     for (int i=0; i<this.spawnCount; i++)
     {
-      Bullet spawnedBullet = (Bullet)Instantiate(this.bulletPrefab);
+      Bullet spawnedBullet = Instantiate(this.bulletPrefab);
       // New bullets take the parent's level bounds.
       spawnedBullet.Fire(pos, aimDir, bullet.levelBounds, null);
       aimDir = new Vector3(aimDir.x * c - aimDir.y * s, aimDir.x * s + aimDir.y * c);

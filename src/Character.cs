@@ -311,10 +311,10 @@ public class Character : MonoBehaviour
                 characterAnimation.targetIkValue = 1;
                 characterAnimation.targetLookValue = 1;
                 aiming = false;
-                Bullet bullet = (Instantiate(bulletPrefab) as Bullet);
+                Bullet bullet = Instantiate(bulletPrefab);
 
                 manager.FireBullet(bullet);
-                SFXManager.PlaySound("bullet_fire", false, 0f, 1f, 0f, true, 1f);
+                SFXManager.PlaySound("bullet_fire");
 
                 if (bullet == null)
                 {
@@ -457,7 +457,7 @@ public class Character : MonoBehaviour
         }
 
         _soundToggle = !_soundToggle;
-        playerSounds.PlaySound(soundName, false, 0f, 1f, 0f, true, 1f);
+        playerSounds.PlaySound(soundName);
     }
 
     protected IEnumerator Reload()

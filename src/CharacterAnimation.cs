@@ -210,7 +210,7 @@ public class CharacterAnimation : MonoBehaviour
     {
         _moveMomentum = 0f;
         animator.Play(_landState);
-        character.playerSounds.PlaySound("player_land", false, 0f, 1f, 0f, true, 1f);
+        character.playerSounds.PlaySound("player_land");
     }
 
     public void Run()
@@ -273,11 +273,11 @@ public class CharacterAnimation : MonoBehaviour
         {
             if(plantedFoot == leftFoot)
             {
-                character.playerSounds.PlaySound("player_footstep_left", false, 0f, 1f, 0f, true, 1f);
+                character.playerSounds.PlaySound("player_footstep_left");
             }
             if (plantedFoot == rightFoot)
             {
-                character.playerSounds.PlaySound("player_footstep_right", false, 0f, 1f, 0f, true, 1f);
+                character.playerSounds.PlaySound("player_footstep_right");
             }
         }
 
@@ -394,9 +394,7 @@ public class CharacterAnimation : MonoBehaviour
 
         _moveTransform = bottomTransform;
 
-        Vector3 bottomPosition = bottomTransform.position;
-        
-        Vector3 inversePosition = parent.InverseTransformPoint(bottomPosition);
+        Vector3 inversePosition = parent.InverseTransformPoint(bottomTransform.position);
         Vector3 parentPosition = parent.position;
 
         // Places the parent so the holding limb sits on its rung height, never lower than where

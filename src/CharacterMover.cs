@@ -24,7 +24,7 @@ public class CharacterMover : MonoBehaviour
 		for (int i = 0; i < n; i++)
 		{
 			path[i] = points[reverse ? n - 1 - i : i].position;
-			types[i] = (PlayerPointType)(int)points[reverse ? Mathf.Max(n - 2 - i, 0) : i].type;
+			types[i] = (PlayerPointType)points[reverse ? Mathf.Max(n - 2 - i, 0) : i].type;
 		}
 
 		float duration = 0f;

@@ -29,7 +29,7 @@ public class DestructibleGrid
 		_blocks = new DestructibleBlock[_indices.Length];
 		for (int i = 0; i < _blocks.Length; i++)
 		{
-			_blocks[i] = Object.Instantiate(prefab, GridUtils.PositionAtIndex(_width, _height, _indices[i]), Quaternion.identity) as DestructibleBlock;
+			_blocks[i] = Object.Instantiate(prefab, GridUtils.PositionAtIndex(_width, _height, _indices[i]), Quaternion.identity);
 			_blocks[i].transform.SetParent(parent, true);
 			_blocks[i].Initialize(_orientations[i], collection, destroyedCollection);
 		}

@@ -73,8 +73,8 @@ public class LevelGoalPuppySettings : LevelGoalSettings
     protected void SpawnItem(LevelManager m, SpawnSegment segment)
     {
         // Random point along the segment, lowered by one unit.
-        Vector3 p = Vector3.Lerp(segment.start, segment.end, Random.Range(0f, 1f)) - new Vector3(0f, 1f, 0f);
-        LevelGoalItem instance = Instantiate(item, p, Quaternion.identity) as LevelGoalItem;
+        Vector3 p = Vector3.Lerp(segment.start, segment.end, Random.Range(0f, 1f)) - Vector3.up;
+        LevelGoalItem instance = Instantiate(item, p, Quaternion.identity);
         instance.name = item.name;
 
         instance.Spawn(m);

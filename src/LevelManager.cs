@@ -201,7 +201,7 @@ public class LevelManager : MonoBehaviour
 			pathPoints[pathPoints.Length - 1].shots += _boxSettings.extraTurns;
 		}
 
-		_bonusBox = Instantiate(itemSettings.bonusBox, new Vector3(1000f, 1000f, 1000f), Quaternion.identity) as BonusBox;
+		_bonusBox = Instantiate(itemSettings.bonusBox, BonusBox.parkedPosition, Quaternion.identity);
 		_bonusBox.Initialize(this);
 
 		currentArea = startingArea;
@@ -323,8 +323,7 @@ public class LevelManager : MonoBehaviour
 		character = Instantiate<Character>(characterPrefab);
 		LevelBaseSettings settings = spawnManager.settings;
 		
-		Vector3 position = pathPoints[0].position;
-		character.transform.position = position - new Vector3(0f, 0.5f * settings.scale, 0f);
+		character.transform.position = pathPoints[0].position - new Vector3(0f, 0.5f * settings.scale, 0f);
 		character.manager = this;
 		
 		Camera cam = Camera.main;
@@ -1242,7 +1241,7 @@ public class LevelManager : MonoBehaviour
 
 		GameObject obj = new GameObject("shadows");
 		obj.transform.position += new Vector3(0f, 0f, -5f);
-		Material mat = new Material(Shader.Find("Lighting/Platform_Shadow")) as Material;
+		Material mat = new Material(Shader.Find("Lighting/Platform_Shadow"));
 		obj.AddComponent<MeshFilter>().sharedMesh = shadowMesh;
 		obj.AddComponent<MeshRenderer>().sharedMaterial = mat;
 	}

@@ -130,7 +130,7 @@ public class LevelInfo
     public void Load(LevelManager m)
     {
         //load bytes
-        TextAsset loaded = Resources.Load("LevelData/" + this.name) as TextAsset;
+        TextAsset loaded = Resources.Load(LevelsDirectory.levelFilesPath + this.name) as TextAsset;
         // Throws if no level file with this name exists in LevelData.
         byte[] data = loaded.bytes;
 
@@ -151,7 +151,7 @@ public class LevelInfo
             SaveableObject[] prefabs = new SaveableObject[r.ReadByte()];
             for (int i = 0; i < prefabs.Length; ++i)
             {
-                prefabs[i] = (Resources.Load("Constructs/" + r.ReadString()) as GameObject).GetComponent<SaveableObject>();
+                prefabs[i] = (Resources.Load(LevelsDirectory.prefabsPath + r.ReadString()) as GameObject).GetComponent<SaveableObject>();
             }
 
             //load objects

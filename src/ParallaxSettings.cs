@@ -30,7 +30,7 @@ public class ParallaxSettings : ScriptableObject
             int r = Random.Range(0, this.parallaxObjects.Length);
 
             //instantiate the prefab
-            Transform inst = Instantiate(this.parallaxObjects[r]) as Transform;
+            Transform inst = Instantiate(this.parallaxObjects[r]);
 
             //set the parent
             inst.parent = p;

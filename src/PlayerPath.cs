@@ -65,7 +65,7 @@ public class PlayerPath
 			}
 
 			SelectedPlayerPathPoint p = _options[a][chosen];
-			p.firingPoint = Object.Instantiate(firePoint, p.position - floor, Quaternion.identity) as FirePoint;
+			p.firingPoint = Object.Instantiate(firePoint, p.position - floor, Quaternion.identity);
 			p.firingPoint.SetShots(p.shots);
 			if (a > 0)
 			{

@@ -28,7 +28,7 @@ public class PooledEffect : MonoBehaviour
 
 		if (effect == null)
 		{
-			GameObject obj = prefab != null ? Instantiate(prefab) as GameObject : new GameObject(typeof(T).Name);
+			GameObject obj = prefab != null ? Instantiate(prefab) : new GameObject(typeof(T).Name);
 			effect = obj.GetComponent<T>();
 			if (effect == null)
 			{

@@ -135,7 +135,7 @@ public class SZ3Facebook
 		{
 			return;
 		}
-		string data = (0).ToString();
+		string data = ((int)SZ3RequestType.LIFE_GIFT).ToString();
 		GRFacebook.AppRequest(user.firstName + " gave you a life!", Facebook.OGActionType.Send, lifeId, null, data, "Choose friends to send lives to!", OnSendLives);
 	}
 	public static void RequestLivesDialogue()
@@ -144,7 +144,7 @@ public class SZ3Facebook
 		{
 			return;
 		}
-		string data = (1).ToString();
+		string data = ((int)SZ3RequestType.LIFE_REQUEST).ToString();
 		GRFacebook.AppRequest(user.firstName + " needs a life!", Facebook.OGActionType.AskFor, lifeId, null, data, "Choose friends to get lives from!", OnRequestLives);
 	}
 	public static void SendLife(string userId)
@@ -153,7 +153,7 @@ public class SZ3Facebook
 		{
 			return;
 		}
-		string data = (0).ToString();
+		string data = ((int)SZ3RequestType.LIFE_GIFT).ToString();
 		GRFacebook.AppRequest(user.firstName + " gave you a life!", Facebook.OGActionType.Send, lifeId, new string[] {userId}, data, "Here's a life!", OnSendLives);
 	}
 	public static void RequestLife(string userId)
@@ -162,7 +162,7 @@ public class SZ3Facebook
 		{
 			return;
 		}
-		string data = (1).ToString();
+		string data = ((int)SZ3RequestType.LIFE_REQUEST).ToString();
 		GRFacebook.AppRequest(user.firstName + " needs a life!", Facebook.OGActionType.AskFor, lifeId, new string[] {userId}, data, "I need a life!", OnRequestLives);
 	}
 	public static void SendLives(List<SZ3FacebookUser> users)
@@ -171,7 +171,7 @@ public class SZ3Facebook
 		{
 			return;
 		}
-		string data = (0).ToString();
+		string data = ((int)SZ3RequestType.LIFE_GIFT).ToString();
 		string[] usersArray = new string[users.Count];
 		for (int i = 0; i < usersArray.Length; i++)
 		{
@@ -185,7 +185,7 @@ public class SZ3Facebook
 		{
 			return;
 		}
-		string data = (1).ToString();
+		string data = ((int)SZ3RequestType.LIFE_REQUEST).ToString();
 		string[] usersArray = new string[users.Count];
 		for (int i = 0; i < usersArray.Length; i++)
 		{

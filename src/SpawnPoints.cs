@@ -75,7 +75,7 @@ public class SpawnPoints
 		_markers = new SpawnMarker[indices.Length];
 		for (int i = 0; i < indices.Length; i++)
 		{
-			_markers[i] = Object.Instantiate(prefab, GridUtils.PositionAtIndex(width, height, indices[i], scale) - new Vector3(0f, 1f, 0f), Quaternion.identity) as SpawnMarker;
+			_markers[i] = Object.Instantiate(prefab, GridUtils.PositionAtIndex(width, height, indices[i], scale) - Vector3.up, Quaternion.identity);
 		}
 	}
 }

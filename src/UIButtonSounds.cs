@@ -9,8 +9,7 @@ public class UIButtonSounds : MonoBehaviour
 
     void Start()
     {
-        Button b = GetComponent<Button>();
-        b.onClick.AddListener(OnClick);
+        GetComponent<Button>().onClick.AddListener(OnClick);
     }
 
     protected void OnClick()

@@ -33,18 +33,17 @@ public class UIDateTime : MonoBehaviour
 			_builder.Append(_prefix);
 		}
 		// Higher precision adds larger units in front, e.g. minute precision gives "05:09".
-		int precInt = (int)precision;
-		if(precInt >= (int)UIDateTimePrecision.DAYS)
+		if(precision >= UIDateTimePrecision.DAYS)
 		{
 			AddTime(dt.Day);
 			_builder.Append(':');
 		}
-		if(precInt >= (int)UIDateTimePrecision.HOURS)
+		if(precision >= UIDateTimePrecision.HOURS)
 		{
 			AddTime(dt.Hour);
 			_builder.Append(':');
 		}
-		if(precInt >= (int)UIDateTimePrecision.MINUTES)
+		if(precision >= UIDateTimePrecision.MINUTES)
 		{
 			AddTime(dt.Minute);
 			_builder.Append(':');
@@ -66,18 +65,17 @@ public class UIDateTime : MonoBehaviour
 		{
 			_builder.Append(_prefix);
 		}
-		int precInt = (int)precision;
-		if(precInt >= (int)UIDateTimePrecision.DAYS)
+		if(precision >= UIDateTimePrecision.DAYS)
 		{
 			AddTime(ts.Days);
 			_builder.Append(':');
 		}
-		if(precInt >= (int)UIDateTimePrecision.HOURS)
+		if(precision >= UIDateTimePrecision.HOURS)
 		{
 			AddTime(ts.Hours);
 			_builder.Append(':');
 		}
-		if(precInt >= (int)UIDateTimePrecision.MINUTES)
+		if(precision >= UIDateTimePrecision.MINUTES)
 		{
 			AddTime(ts.Minutes);
 			_builder.Append(':');

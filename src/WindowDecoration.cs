@@ -126,7 +126,7 @@ public class WindowDecoration : Decoration
 			{
 				// About one window slot in five is left empty at random.
 				if (Random.Range(0, 5) == 0) continue;
-				Transform instance = GameObject.Instantiate(windowPrefabs[Random.Range(0, windowPrefabs.Length)]) as Transform;
+				Transform instance = GameObject.Instantiate(windowPrefabs[Random.Range(0, windowPrefabs.Length)]);
 				instance.position = pos + new Vector3(j * 7, 0f, 0f);
 				instance.parent = parent;
 			}

@@ -217,7 +217,7 @@ public class Zombie : MonoBehaviour
 	protected ZombieRagdoll CreateRagdoll()
 	{
 		dead = true;
-		ragdoll = Instantiate(ragdollPrefab, transform.position, transform.rotation) as ZombieRagdoll;
+		ragdoll = Instantiate(ragdollPrefab, transform.position, transform.rotation);
 		return ragdoll;
 	}
 

@@ -87,7 +87,7 @@ public class ZombieCollectionSpawner
 		{
 			roll -= _weights[i];
 			if (roll >= 0f) continue;
-			result = GameObject.Instantiate(_collection.zombies[i]) as Zombie;
+			result = GameObject.Instantiate(_collection.zombies[i]);
 			break;
 		}
 		return result;

@@ -21,8 +21,7 @@ public class ZombieRagdollJoint : MonoBehaviour
 			return;
 		}
 
-		ZombieJoint jointData = joints[jointName];
-		Transform jt = jointData.transform;
+		Transform jt = joints[jointName].transform;
 		Transform ot = transform;
 		ot.position = jt.position;
 		ot.rotation = jt.rotation;

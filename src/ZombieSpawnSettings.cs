@@ -229,7 +229,7 @@ public class ZombieSpawnSettings : SpawnSettings
 
 			GridPoint point = GridUtils.IndexToPoint(spawns.width, spawns.height, spawnIndex);
 			// Zombies are placed one unit below the grid cell's centre.
-			Vector3 position = GridUtils.PositionAtPoint(spawns.width, spawns.height, point, spawns.scale)-new Vector3(0, 1, 0);
+			Vector3 position = GridUtils.PositionAtPoint(spawns.width, spawns.height, point, spawns.scale)-Vector3.up;
 			float zombieDifficultyWeight = Mathf.Lerp(1, 1-spawnWeight, _currentWeights.difficultyNeededBias.GetWeight(goals, progress));
 			Zombie z = _collectionSpawner.SpawnZombie(_currentWeights, zombieDifficultyWeight, goals, progress);
 			z.transform.position = position;
