@@ -189,7 +189,7 @@ public class AnimateShownHidden : MonoBehaviour
 	protected virtual void Animate(float duration, float delay, System.Func<float, float, float> easing)
 	{
 		// The start values come from the current transform, so an interrupted tween carries on
-		// from where it stopped.
+		// from where it stopped; only a show starts its rotation from the hidden rotation.
 		_tweenReference.stop();
 		_startPosition = _transform.localPosition;
 		if (!shown) {

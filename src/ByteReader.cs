@@ -55,7 +55,7 @@ public class ByteReader
 	/// An empty buffer ignores Seek. An out-of-range target logs a warning and leaves the position
 	/// as it was.
 	/// </summary>
-	public void Seek(int amount, System.IO.SeekOrigin origin)
+	public void Seek(int amount, SeekOrigin origin)
 	{
 		if (_bytes.Length == 0) {
 			return;

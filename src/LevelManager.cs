@@ -748,11 +748,9 @@ public class LevelManager : MonoBehaviour
 		}
 		_killedZombies.Clear();
 
-		for (int i = 0; i < _rewindableObjects.Count; )
+		for (int i = 0; i < _rewindableObjects.Count; i++)
 		{
 			_rewindableObjects[i].Rewind();
-
-			i++;
 		}
 
 		for (int i = 0; i < goals.Length; i++)

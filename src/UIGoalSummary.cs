@@ -66,7 +66,7 @@ public class UIGoalSummary: TweenVisibleContainer
 
     protected IEnumerator DelayedHide()
     {
-        // _onFinish is never assigned here, so the hide is given a null callback.
+        // The callback given to IntroduceLevel runs once the summary has hidden.
         yield return new WaitForSeconds(showDuration);
 
         Hide(_onFinish);

@@ -32,13 +32,13 @@ public class Weapon
 		// Adding one makes the cooldown count the firing turn itself, e.g. cooldown 2 makes the
 		// weapon available again after three PassTurn calls.
 		_turnCooldown = _settings.cooldown + 1;
-		_shotsRemaining = _shotsRemaining - 1;
+		_shotsRemaining--;
 		return _settings.bulletPrefab;
 	}
 
 	public void PassTurn()
 	{
-		_turnCooldown = _turnCooldown - 1;
+		_turnCooldown--;
 	}
 }
 

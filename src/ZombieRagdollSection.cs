@@ -191,7 +191,6 @@ public class ZombieRagdollSection : MonoBehaviour
 						BloodMist.CreateBlood(attachedTransform, Vector3.zero);
 						attachedTransform.parent = _attachedTransformParent;
 					}
-					continue;
 				}
 			}
 		}

@@ -181,7 +181,7 @@ public class ZombieSpawnSettings : SpawnSettings
 			// of 1 gives slot availableSpawns minus 1.
 			if(UnityEngine.Random.Range(0, 1.0f) < difficultyWeight)
 			{
-				randomSpawn = UnityEngine.Mathf.FloorToInt((difficultyBias-0.01f)*availableSpawns);
+				randomSpawn = Mathf.FloorToInt((difficultyBias-0.01f)*availableSpawns);
 			}
 			else
 			{
