@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 // The extras of playing a level: the bonus box and its roulette, the in-game powerup, tutorials, and what the
-// level objects do when hit (issue 9, jobs 6-9).
+// level objects do when hit.
 public class PlayExtrasTests : GameTest
 {
 	const string Play = "click Persistent/LevelInfo/Play";
